@@ -81,6 +81,21 @@ namespace lib.util
 		}
 
 		/// <summary>
+		/// A site's own texts (getClientCustomization) take the place of the embedded ones.
+		/// </summary>
+		public static void addMsgResItem(lib.info.MsgResItem a_item)
+		{
+			Hashtable texts=new Hashtable();
+			texts["eng"]=a_item.eng;
+			texts["big5"]=a_item.big5;
+			texts["gb"]=a_item.gb;
+			lock (messageLock)
+			{
+				getMessages()[a_item.key]=texts;
+			}
+		}
+
+		/// <summary>
 		/// A text starting with "=" is a message key and is shown in a_lang; any other text is
 		/// returned as it is.
 		/// </summary>
