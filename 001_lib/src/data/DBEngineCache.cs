@@ -184,7 +184,7 @@ namespace lib.data
 				{
 					dataCache=dbEngine.retrieveLookupTable(a_lookup_key, a_row, a_sql_param);
 					lookupDataCache[cacheKey]=dataCache;
-					return dataCache;
+					return dataCache.Copy();
 				}
 				else
 				{

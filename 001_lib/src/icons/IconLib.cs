@@ -21,7 +21,7 @@ namespace lib.icons
 
 		public Stream getIconFile(string a_file)
 		{
-			Assembly asm=Assembly.GetExecutingAssembly();
+			Assembly asm=this.GetType().Assembly;
 			Stream stream=asm.GetManifestResourceStream(this.GetType().Namespace + "." + a_file);
 			return stream;
 		}

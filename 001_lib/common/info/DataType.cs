@@ -1,0 +1,17 @@
+namespace lib.info
+{
+	/// <summary>
+	/// The kind of value a control or column holds.
+	/// </summary>
+	public enum DataType
+	{
+		STRING,
+		_STRING,
+		CHAR,
+		INT,
+		NUMBER,
+		DATE,
+		DATETIME,
+		BOOLEAN
+	}
+}
