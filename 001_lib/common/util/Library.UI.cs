@@ -119,6 +119,44 @@ namespace lib.util
 			return type;
 		}
 
+		/// <summary>
+		/// Writes a_table as comma separated values, a line of column names first, in a_encoding,
+		/// and closes a_stream; a_columns names the columns to write, all when null.
+		/// </summary>
+		public static void exportCsv(Stream a_stream, System.Data.DataTable a_table, Encoding a_encoding, string[] a_columns)
+		{
+			ArrayList columns=new ArrayList();
+			foreach (System.Data.DataColumn column in a_table.Columns)
+			{
+				if (a_columns==null || Array.IndexOf(a_columns, column.ColumnName)>=0)
+					columns.Add(column.ColumnName);
+			}
+			using (StreamWriter writer=new StreamWriter(a_stream, a_encoding))
+			{
+				writer.WriteLine(csvLine(columns.ToArray()));
+				foreach (System.Data.DataRow row in a_table.Rows)
+				{
+					object[] values=new object[columns.Count];
+					for (int i=0; i<values.Length; i++)
+						values[i]=row[(string)columns[i]];
+					writer.WriteLine(csvLine(values));
+				}
+			}
+		}
+
+		private static string csvLine(object[] a_values)
+		{
+			string[] texts=new string[a_values.Length];
+			for (int i=0; i<a_values.Length; i++)
+			{
+				string text=Convert.ToString(a_values[i]);
+				if (text.IndexOfAny(new char[] {',', '"', '\r', '\n'})>=0)
+					text="\""+text.Replace("\"", "\"\"")+"\"";
+				texts[i]=text;
+			}
+			return string.Join(",", texts);
+		}
+
 		public static string newGuid()
 		{
 			return Guid.NewGuid().ToString();

@@ -465,8 +465,8 @@ namespace lib.ui.appform {
 					// Close this form
 					this.FindForm().Dispose();
 					debugOut("login completed at server time " + ClientInfo.CurrentDBEngine.getSysDateTime());
-				} catch (VersionTooOldException e) {
-					if (ClientLib.showConfirm(this, ClientLib.getLocalizedExceptionMessage(e), MessageBoxButtons.YesNo) == DialogResult.Yes) {
+				} catch (VersionTooOldException e3) {
+					if (ClientLib.showConfirm(this, ClientLib.getLocalizedExceptionMessage(e3), MessageBoxButtons.YesNo) == DialogResult.Yes) {
 						startSystemUpgrade(connection, version);
 					}
 					quit();
