@@ -25,6 +25,7 @@ namespace tests
 		public void msgFillsInItsParameters()
 		{
 			Assert.Equal("The script of A does not compile: B", Library.msg("eng", "Error.ScriptCompile", "A", "B"));
+			Assert.Equal("確定 的程式無法編譯: x", Library.msg("big5", "Error.ScriptCompile", "=Btn.OK", "x"));
 		}
 
 		[Fact]

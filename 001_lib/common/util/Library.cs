@@ -68,13 +68,17 @@ namespace lib.util
 			}
 			if (a_param!=null && a_param.Length>0)
 			{
+				// A parameter may itself be an "=Key" text, shown in the same language.
+				string[] param=new string[a_param.Length];
+				for (int i=0; i<a_param.Length; i++)
+					param[i]=getLocalizedString(a_lang, a_param[i]);
 				try
 				{
-					text=string.Format(text, a_param);
+					text=string.Format(text, param);
 				}
 				catch (FormatException)
 				{
-					text=text+" "+string.Join(", ", a_param);
+					text=text+" "+string.Join(", ", param);
 				}
 			}
 			return text;
