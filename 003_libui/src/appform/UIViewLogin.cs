@@ -664,8 +664,8 @@ namespace lib.ui.appform {
 		private void labelStation_LinkClicked(object sender, System.Windows.Forms.LinkLabelLinkClickedEventArgs e) {
 			UIViewLicenseInfo dialog = new UIViewLicenseInfo();
 			dialog.stationInfo = station;
-			dialog.ShowDialog(this);
-			station = dialog.stationInfo;
+			if (dialog.ShowDialog(this) == DialogResult.OK)
+				station = dialog.stationInfo;
 			refreshStation();
 		}
 
