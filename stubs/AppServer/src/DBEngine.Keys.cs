@@ -1,0 +1,18 @@
+// Stands in for the application server's named statements (not in this repository): one line
+// per key the client sends, over the tables of the data file. Filters are DataTable filters
+// whose @names are the ParameterRow's parameters.
+namespace appserver
+{
+	public partial class DBEngine
+	{
+		private void registerKeys()
+		{
+			// start: ClientInfo, UIMainForm
+			query("ClientInfo.GetBaseCcy", "currency", "base_ccy='Y'", null);
+			query("SystemFeature.Get", "system_feature", null, null);
+			query("SystemSetting.Get", "system_setting", null, null);
+			query("UIMainForm.GetUserSettings", "user_setting", "user_code=@a_user_code", "desktop, setting_name");
+			delete("UIMainForm.DeleteUserSettings", "user_setting", "user_code=@a_user_code");
+		}
+	}
+}
