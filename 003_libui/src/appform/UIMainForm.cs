@@ -566,6 +566,7 @@ namespace lib.ui.appform {
             if (currentDesktopForm != oldClient) {
                 this.Controls.Remove(oldClient);
                 this.Controls.Add(currentDesktopForm);
+                UILib.setMdiClient(this, currentDesktopForm);
             }
         }
 

@@ -523,7 +523,8 @@ namespace lib.ui.appform {
 			try {
 				// The threaded part of the Code must explicitly mark an STAThread attribute,
 				// so that Windows internally can use OLE
-				System.Threading.Thread.CurrentThread.ApartmentState = System.Threading.ApartmentState.STA;
+				if (System.Threading.Thread.CurrentThread.GetApartmentState() != System.Threading.ApartmentState.STA)
+					System.Threading.Thread.CurrentThread.ApartmentState = System.Threading.ApartmentState.STA;
 				System.Windows.Forms.Application.Run(UIMainForm.activeMainForm);
 			} catch (System.Exception ex) {
 				ClientLib.errHandle(this, ex);

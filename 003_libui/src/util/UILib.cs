@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Data;
 using System.Drawing;
+using System.Reflection;
 using System.Windows.Forms;
 using lib.ui.control;
 using lib.util;
@@ -37,6 +38,18 @@ namespace lib.ui.util
 				UIMenuItem parent=folders[a_functions.Rows[i]["parent_code"].ToString()] as UIMenuItem;
 				(parent==null?a_root:parent).MenuItems.Add((UIMenuItem)items[i]);
 			}
+		}
+
+		/// <summary>
+		/// Makes a_client, just added to a_form's controls in place of another, the MDI area that
+		/// a_form's MDI children go to. .NET's Form takes the MdiClient added to its controls;
+		/// Mono's keeps the one it made unless it is set here.
+		/// </summary>
+		public static void setMdiClient(Form a_form, MdiClient a_client)
+		{
+			FieldInfo field=typeof(Form).GetField("mdi_container", BindingFlags.NonPublic|BindingFlags.Instance);
+			if (field!=null)
+				field.SetValue(a_form, a_client);
 		}
 
 		public static bool isDisposedView(UIView a_view)
