@@ -18,6 +18,7 @@ namespace lib.ui.appform
 		private UILabel lblLocked;
 		private UITextBox txtPwd;
 		private UIButton btnUnlock;
+		private Panel panel;
 		private bool unlocked=false;
 
 		public UIViewLockScreen()
@@ -33,9 +34,8 @@ namespace lib.ui.appform
 			btnUnlock.SetBounds(122, 88, 76, 26);
 			btnUnlock.Text="=UIViewLockScreen.Unlock";
 			btnUnlock.Click+=new EventHandler(btnUnlock_Click);
-			Panel panel=new Panel();
+			panel=new Panel();
 			panel.Size=new Size(320, 120);
-			panel.Anchor=AnchorStyles.None;
 			panel.Controls.AddRange(new Control[] {lblLocked, txtPwd, btnUnlock});
 			Controls.Add(panel);
 			Size=new Size(320, 120);
@@ -52,8 +52,14 @@ namespace lib.ui.appform
 			form.FormBorderStyle=FormBorderStyle.None;
 			form.StartPosition=FormStartPosition.Manual;
 			form.Bounds=Screen.PrimaryScreen.Bounds;
-			form.AcceptButton=btnUnlock;
 			form.Closing+=new CancelEventHandler(form_Closing);
+		}
+
+		protected override void OnResize(EventArgs e)
+		{
+			base.OnResize(e);
+			if (panel!=null)
+				panel.Location=new Point((Width-panel.Width)/2, (Height-panel.Height)/2);
 		}
 
 		private void form_Closing(object sender, CancelEventArgs e)
