@@ -42,8 +42,8 @@ namespace lib.ui.appform
 			btnOK.SetBounds(262, 366, 76, 26);
 			btnOK.Text="=Btn.OK";
 			btnOK.Click+=new EventHandler(btnOK_Click);
-			Controls.AddRange(new Control[] {viewBrowser, btnOK});
 			Size=new System.Drawing.Size(600, 396);
+			Controls.AddRange(new Control[] {btnOK, viewBrowser});
 		}
 
 		public void setUrl(string a_url)
