@@ -38,7 +38,8 @@ namespace lib.util
 
 		/// <summary>
 		/// Numbers the tab order of a_control's children from top to bottom, then left to right,
-		/// and so on inside each of them.
+		/// and so on inside each of them but those that keep their own order (a UserControl such as
+		/// a nested view).
 		/// </summary>
 		public static void resetControlTabOrder(Control a_control)
 		{
@@ -48,7 +49,8 @@ namespace lib.util
 			{
 				Control child=(Control)children[i];
 				child.TabIndex=i;
-				resetControlTabOrder(child);
+				if (!(child is ContainerControl))
+					resetControlTabOrder(child);
 			}
 		}
 
