@@ -13,6 +13,24 @@ namespace appserver
 			query("SystemSetting.Get", "system_setting", null, null);
 			query("UIMainForm.GetUserSettings", "user_setting", "user_code=@a_user_code", "desktop, setting_name");
 			delete("UIMainForm.DeleteUserSettings", "user_setting", "user_code=@a_user_code");
+
+			// area: maintenance (issue 7)
+
+
+			// area: admin screens (issue 8)
+
+
+			// area: backup, clock, dial, fax (issue 9)
+
+
+			// area: reports and news (issue 10)
+
+
+			// area: interface files (issue 11)
+
+
+			// area: main window (issue 5)
+
 		}
 	}
 }
