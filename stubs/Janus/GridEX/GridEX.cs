@@ -28,8 +28,8 @@ namespace Janus.Windows.GridEX
 		GridEXSelectedItemCollection selectedItems;
 		ControlStyle editorsControlStyle = new ControlStyle();
 		bool automaticSort = true;
-		object newItem;
-		bool newItemEdited;
+		DataRow newRow;
+		bool newRowEdited;
 		bool picked;
 		object pickedValue;
 		string searchText = "";
@@ -55,7 +55,7 @@ namespace Janus.Windows.GridEX
 		#region structure
 
 		/// <summary>
-		/// The grid's columns; setting it shows them in their positions.
+		/// The grid's columns; setting it shows them in their order and has the rows read again.
 		/// </summary>
 		public GridEXTable RootTable
 		{
@@ -64,21 +64,14 @@ namespace Janus.Windows.GridEX
 			{
 				rootTable = value;
 				rootTable.grid = this;
+				foreach (GridEXColumn col in rootTable.Columns)
+				{
+					col.detach();
+				}
 				Columns.Clear();
 				foreach (GridEXColumn col in rootTable.Columns)
 				{
-					col.view = null;
 					applyColumn(col);
-				}
-				for (int i = 0; i < Columns.Count; i++)
-				{
-					foreach (GridEXColumn col in rootTable.Columns)
-					{
-						if (col.position == i)
-						{
-							col.view.DisplayIndex = i;
-						}
-					}
 				}
 				if (Columns.Count > 0)
 				{
@@ -162,10 +155,8 @@ namespace Janus.Windows.GridEX
 				else
 				{
 					int index = a_col.view.Index;
-					int display = a_col.view.DisplayIndex;
 					Columns.RemoveAt(index);
 					Columns.Insert(index, view);
-					view.DisplayIndex = display;
 				}
 				view.Tag = a_col;
 				a_col.view = view;
@@ -260,8 +251,8 @@ namespace Janus.Windows.GridEX
 		}
 
 		/// <summary>
-		/// Whether Down on the last row (or in an empty grid) starts a new record; the grid keeps it
-		/// when a cell of it was edited and drops it otherwise when the row is left.
+		/// Whether Down on the last row (or in an empty grid) adds a new record to the bound table; the
+		/// grid deletes it again when it is left before a cell of it was edited.
 		/// </summary>
 		public bool AllowAddNew { get; set; }
 
@@ -401,6 +392,7 @@ namespace Janus.Windows.GridEX
 			{
 				manager.EndCurrentEdit();
 			}
+
 		}
 
 		/// <summary>
@@ -447,44 +439,59 @@ namespace Janus.Windows.GridEX
 		}
 
 		/// <summary>
-		/// Starts a new record at the end of the bound list, with the columns' default values, and
-		/// makes its first shown cell current.
+		/// Adds an empty record, with the columns' default values, to the bound table and makes its
+		/// first shown cell current.
 		/// </summary>
 		private void addNewRow()
 		{
-			CurrencyManager manager = rowManager();
-			manager.AddNew();
-			newItem = manager.Current;
-			DataGridViewRow row = Rows[manager.Position];
+			DataTable table = ((DataView) rowManager().List).Table;
+			newRow = table.NewRow();
 			foreach (GridEXColumn col in rootTable.Columns)
 			{
 				if (col.DefaultValue != null)
 				{
-					row.Cells[col.view.Index].Value = col.DefaultValue;
+					newRow[col.DataMember] = col.DefaultValue;
 				}
 			}
-			newItemEdited = false;
-			foreach (DataGridViewCell cell in row.Cells)
+			newRowEdited = false;
+			table.Rows.Add(newRow);
+			foreach (DataGridViewRow row in Rows)
 			{
-				if (cell.Visible)
+				if (isNewRow(row.Index))
 				{
-					CurrentCell = cell;
-					break;
+					foreach (DataGridViewCell cell in row.Cells)
+					{
+						if (cell.Visible)
+						{
+							CurrentCell = cell;
+							break;
+						}
+					}
 				}
 			}
 		}
 
-		/// <summary>
-		/// A new record left before any of its cells was edited is dropped.
-		/// </summary>
-		protected override void OnRowLeave(DataGridViewCellEventArgs e)
+		private bool isNewRow(int a_position)
 		{
-			base.OnRowLeave(e);
-			IEditableObject item = newItem as IEditableObject;
-			if (item != null && Rows[e.RowIndex].DataBoundItem == newItem && ! newItemEdited && ! IsCurrentCellInEditMode)
+			DataRowView item = Rows[a_position].DataBoundItem as DataRowView;
+			return newRow != null && item != null && item.Row == newRow;
+		}
+
+		/// <summary>
+		/// A new record left for another row before any of its cells was edited is deleted again,
+		/// once the grid has moved.
+		/// </summary>
+		protected override void OnRowEnter(DataGridViewCellEventArgs e)
+		{
+			base.OnRowEnter(e);
+			if (newRow != null && ! isNewRow(e.RowIndex))
 			{
-				newItem = null;
-				item.CancelEdit();
+				DataRow left = newRow;
+				newRow = null;
+				if (! newRowEdited)
+				{
+					BeginInvoke((MethodInvoker) delegate { left.Delete(); });
+				}
 			}
 		}
 
@@ -684,9 +691,9 @@ namespace Janus.Windows.GridEX
 		protected override void OnCellValueChanged(DataGridViewCellEventArgs e)
 		{
 			base.OnCellValueChanged(e);
-			if (e.RowIndex >= 0 && Rows[e.RowIndex].DataBoundItem == newItem)
+			if (e.RowIndex >= 0 && isNewRow(e.RowIndex))
 			{
-				newItemEdited = true;
+				newRowEdited = true;
 			}
 			if (e.RowIndex >= 0 && column(e.ColumnIndex) != null)
 			{
@@ -828,7 +835,7 @@ namespace Janus.Windows.GridEX
 			{
 				toggleCheckBox(CurrentCell.RowIndex, CurrentCell.ColumnIndex);
 			}
-			if (e.KeyData == Keys.Down && ! e.Handled && AllowAddNew && ! ReadOnly && (CurrentRow == null || CurrentRow.Index == Rows.Count - 1))
+			if (e.KeyData == Keys.Down && ! e.Handled && AllowAddNew && ! ReadOnly && newRow == null && (CurrentRow == null || CurrentRow.Index == Rows.Count - 1))
 			{
 				addNewRow();
 				e.Handled = true;

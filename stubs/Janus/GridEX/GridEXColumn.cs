@@ -1,5 +1,5 @@
 // Stands in for the Janus GridEX column: its settings, shown through a DataGridView column of the
-// grid (made again when its kind changes: text, check box, link, image or drop-down).
+// grid (made again when its kind changes: text, link, image or drop-down).
 using System.Windows.Forms;
 
 namespace Janus.Windows.GridEX
@@ -14,7 +14,6 @@ namespace Janus.Windows.GridEX
 		string formatString;
 		string nullText;
 		int width = 100;
-		internal int position;
 		bool visible = true;
 		bool selectable = true;
 		bool allowSize = true;
@@ -139,8 +138,7 @@ namespace Janus.Windows.GridEX
 		/// </summary>
 		public object DefaultValue { get; set; }
 
-		// Width, visibility and position are read from the shown column, where the user may have
-		// changed them.
+		// Width and visibility are read from the shown column, where the user may have changed them.
 
 		public int Width
 		{
@@ -168,16 +166,32 @@ namespace Janus.Windows.GridEX
 			}
 		}
 
+		/// <summary>
+		/// The column's place among the table's columns, which the grid shows in that order.
+		/// </summary>
 		public int Position
 		{
-			get { return view != null ? view.DisplayIndex : position; }
+			get { return table.Columns.indexOf(this); }
 			set
 			{
-				position = value;
-				if (view != null)
+				table.Columns.move(this, value);
+				if (table.grid != null)
 				{
-					view.DisplayIndex = System.Math.Min(value, view.DataGridView.Columns.Count - 1);
+					table.grid.RootTable = table;
 				}
+			}
+		}
+
+		/// <summary>
+		/// Keeps the shown column's width and visibility, and lets it go.
+		/// </summary>
+		internal void detach()
+		{
+			if (view != null)
+			{
+				width = view.Width;
+				visible = view.Visible;
+				view = null;
 			}
 		}
 	}

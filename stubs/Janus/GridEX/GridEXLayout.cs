@@ -1,6 +1,7 @@
 // Stands in for the Janus GridEX layout: the screens give it as XML (GridEXLayoutData); a grid reads
 // its root table's columns from it, a combo keeps it as it is.
 using System;
+using System.Collections;
 using System.Xml;
 
 namespace Janus.Windows.GridEX
@@ -10,8 +11,8 @@ namespace Janus.Windows.GridEX
 		public string LayoutString { get; set; }
 
 		/// <summary>
-		/// The columns of RootTable/Columns: key, caption, data member, position, width, selectable,
-		/// edit type and format. Other settings of the layout are not read.
+		/// The columns of RootTable/Columns in the order of their Position, with key, caption, data
+		/// member, width, selectable, edit type and format. Other settings of the layout are not read.
 		/// </summary>
 		internal GridEXTable readRootTable()
 		{
@@ -23,16 +24,18 @@ namespace Janus.Windows.GridEX
 			{
 				return table;
 			}
+			SortedList byPosition = new SortedList();
 			foreach (XmlNode node in columns.ChildNodes)
+			{
+				string position = text(node, "Position");
+				byPosition.Add(position == null ? columns.ChildNodes.Count + byPosition.Count : Int32.Parse(position), node);
+			}
+			foreach (XmlNode node in byPosition.Values)
 			{
 				GridEXColumn col = table.Columns.add(text(node, "Key"));
 				col.Caption = text(node, "Caption");
 				col.DataMember = text(node, "DataMember");
 				col.FormatString = text(node, "FormatString");
-				if (text(node, "Position") != null)
-				{
-					col.Position = Int32.Parse(text(node, "Position"));
-				}
 				if (text(node, "Width") != null)
 				{
 					col.Width = Int32.Parse(text(node, "Width"));

@@ -38,14 +38,27 @@ namespace Janus.Windows.GridEX
 		}
 
 		/// <summary>
-		/// A new column whose key, caption and data member are the given name.
+		/// A new last column whose key, caption and data member are the given name.
 		/// </summary>
 		internal GridEXColumn add(string a_key)
 		{
 			GridEXColumn col = new GridEXColumn(table, a_key);
-			col.Position = list.Count;
 			list.Add(col);
 			return col;
+		}
+
+		internal int indexOf(GridEXColumn a_col)
+		{
+			return list.IndexOf(a_col);
+		}
+
+		/// <summary>
+		/// Puts the column at the index, the columns from there on moving one place back.
+		/// </summary>
+		internal void move(GridEXColumn a_col, int a_index)
+		{
+			list.Remove(a_col);
+			list.Insert(Math.Min(a_index, list.Count), a_col);
 		}
 
 		public int Count
