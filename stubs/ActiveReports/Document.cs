@@ -1,13 +1,10 @@
 // Stand-in for DataDynamics.ActiveReports.Document.Document (the compiled report of
 // ActiveReports): here a list of text pages that saves and loads itself as bytes, prints its
-// pages and writes them as plain text for the exports.
+// pages on the printer stand-in and writes them as plain text for the exports.
 using System;
 using System.Collections;
-using System.Drawing;
-using System.Drawing.Printing;
 using System.IO;
 using System.Text;
-using System.Windows.Forms;
 
 namespace DataDynamics.ActiveReports.Document
 {
@@ -65,36 +62,12 @@ namespace DataDynamics.ActiveReports.Document
 		}
 
 		/// <summary>
-		/// prints one page of text per sheet to the default printer, or to the one chosen
-		/// in the print dialog
+		/// prints the pages on the printer stand-in (Printer); it has one printer only, so there
+		/// is no print dialog or status to show
 		/// </summary>
 		public void Print(bool a_show_print_dialog, bool a_show_status_dialog)
 		{
-			if (pages.Count == 0) {
-				return;
-			}
-			PrintDocument print_doc = new PrintDocument();
-			if (a_show_print_dialog) {
-				PrintDialog dialog = new PrintDialog();
-				dialog.Document = print_doc;
-				if (dialog.ShowDialog() != DialogResult.OK) {
-					return;
-				}
-			}
-			if (a_show_status_dialog) {
-				print_doc.PrintController = new PrintControllerWithStatusDialog(new StandardPrintController());
-			} else {
-				print_doc.PrintController = new StandardPrintController();
-			}
-			int index = 0;
-			using (Font font = new Font(FontFamily.GenericMonospace, 9F)) {
-				print_doc.PrintPage += delegate(object a_sender, PrintPageEventArgs a_e) {
-					a_e.Graphics.DrawString((string)pages[index], font, Brushes.Black, a_e.MarginBounds);
-					index++;
-					a_e.HasMorePages = index < pages.Count;
-				};
-				print_doc.Print();
-			}
+			writeText(Printer.newJobFile());
 		}
 
 		/// <summary>

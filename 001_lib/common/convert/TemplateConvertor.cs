@@ -1,5 +1,7 @@
 using System;
 using System.Collections;
+using System.Globalization;
+using System.Text.RegularExpressions;
 
 namespace lib.convert
 {
@@ -20,6 +22,19 @@ namespace lib.convert
 				text=text.Replace("{"+entry.Key+"}", Convert.ToString(entry.Value));
 			}
 			return text;
+		}
+
+		/// <summary>
+		/// a_template with every {format} made only of date and time pattern letters (such as
+		/// {yyyyMMdd}) replaced by a_date in that format; other places stay.
+		/// </summary>
+		public static string convertTemplate(string a_template, DateTime a_date)
+		{
+			if (a_template==null) return null;
+			return Regex.Replace(a_template, "\\{([yMdHhmsf_:. -]+)\\}", delegate(Match m)
+			{
+				return a_date.ToString(m.Groups[1].Value, CultureInfo.InvariantCulture);
+			});
 		}
 	}
 }
