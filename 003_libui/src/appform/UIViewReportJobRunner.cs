@@ -281,7 +281,7 @@ namespace lib.ui.appform {
 		#region utility method
 
 		private void loadReportJobs() {
-			System.Data.DataTable jobTable = ClientInfo.CurrentDBEngine.retrieveTable("UIViewReportJobRunner.GetJob");
+			System.Data.DataTable jobTable = ClientInfo.CurrentDBEngine.retrieveTable("UIViewReportJobRunner.GetJob", null);
 			foreach (DataRow dr in jobTable.Rows) {
 				dr["report_name"] = ClientInfo.msg("Func." + dr["report_name"]);	// translate func name
 			}
@@ -450,7 +450,7 @@ namespace lib.ui.appform {
 		}
 
 		private void loadExportPath() {
-			System.Data.DataTable pt = ClientInfo.CurrentDBEngine.retrieveTable("UIViewReportJobRunner.GetExportPath");
+			System.Data.DataTable pt = ClientInfo.CurrentDBEngine.retrieveTable("UIViewReportJobRunner.GetExportPath", null);
 			if (pt.Rows.Count > 0) {
 				txtDir.Text = pt.Rows[0]["report_export_path"].ToString();
 			}

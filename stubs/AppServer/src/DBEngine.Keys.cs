@@ -24,6 +24,7 @@ namespace appserver
 
 
 			// area: reports and news (issue 10)
+			registerReportKeys();
 
 
 			// area: interface files (issue 11)
