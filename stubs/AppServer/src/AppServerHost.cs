@@ -37,7 +37,9 @@ namespace appserver
 			ChannelServices.RegisterChannel(host.channel, false);
 			host.broadcast=new BroadcastCentre(a_port+StreamingProtocol.PORT_OFFSET);
 			host.publish(new SecurityService(host.data), ServiceNames.SECURITY);
-			host.publish(new DBEngine(host.data), ServiceNames.DB_ENGINE);
+			DBEngine engine=new DBEngine(host.data);
+			host.publish(engine, ServiceNames.DB_ENGINE);
+			host.publish(new ReportService(host.data, engine), ServiceNames.REPORT);
 			host.publish(new SeqGenerator(host.data), ServiceNames.SEQ_GENERATOR);
 			host.publish(host.broadcast, ServiceNames.BROADCAST);
 			return host;
