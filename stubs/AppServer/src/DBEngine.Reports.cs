@@ -32,6 +32,20 @@ namespace appserver
 				row["report_export_path"]=a_row.getParameter("report_export_path");
 				return 1;
 			};
+			// the users a notice goes to: its users and the members of its groups, once each
+			queries["UIViewSendTodayNews.RetrieveSentUser"]=(QueryHandler)delegate(ParameterRow a_row, SqlParameterRow a_sql_param)
+			{
+				DataTable users=data.select("user_today_news", "news_id=@news_id", "user_code", a_row).DefaultView.ToTable(true, "user_code");
+				users.PrimaryKey=new DataColumn[]{users.Columns["user_code"]};
+				foreach (DataRow group in data.select("usergroup_today_news", "news_id=@news_id", null, a_row).Rows)
+				{
+					ParameterRow g=new ParameterRow();
+					g.addParameter("group", group["usergroup_code"]);
+					foreach (DataRow member in data.select("usergroup_member", "usergroup_code=@group", null, g).Rows)
+						if (users.Rows.Find(member["user_code"])==null) users.Rows.Add(member["user_code"]);
+				}
+				return users;
+			};
 		}
 
 		private ParameterRow currentUser()

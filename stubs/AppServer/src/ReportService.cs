@@ -29,6 +29,8 @@ namespace appserver
 			engine=a_engine;
 			// one line per report key: the method that builds it
 			reports["lib.report.RptTodayNews"]=new ReportBuilder(todayNews);
+			reports["lib.report.RptFunctionList"]=new ReportBuilder(functionList);
+			reports["lib.report.RptLoginSession"]=new ReportBuilder(loginSession);
 		}
 
 		public override object InitializeLifetimeService()
