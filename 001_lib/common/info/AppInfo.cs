@@ -31,6 +31,14 @@ namespace lib.info
 		}
 
 		/// <summary>
+		/// The folder where reports are saved, beside the program; where the report viewer looks first.
+		/// </summary>
+		public static string DirectorySavedReport
+		{
+			get { return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SavedReport"); }
+		}
+
+		/// <summary>
 		/// The session of the logged-on user, set at login.
 		/// </summary>
 		public static ClientSecuritySession DefaultSecuritySession
