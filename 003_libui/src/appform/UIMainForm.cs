@@ -564,9 +564,13 @@ namespace lib.ui.appform {
                 }
             }
             if (currentDesktopForm != oldClient) {
+                // Hidden before it leaves the form: Mono activates the windows of a visible
+                // MdiClient that has no parent and fails.
+                oldClient.Visible = false;
                 this.Controls.Remove(oldClient);
                 this.Controls.Add(currentDesktopForm);
                 UILib.setMdiClient(this, currentDesktopForm);
+                currentDesktopForm.Visible = true;
             }
         }
 
