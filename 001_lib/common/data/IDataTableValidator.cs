@@ -5,7 +5,8 @@ namespace lib.data
 {
 	/// <summary>
 	/// A control's validation rule, compiled on the client from the script the server keeps for
-	/// the control; each check throws an AppException to refuse the table.
+	/// the control; each check refuses a row by setting its RowError (UIDataSetControl throws the
+	/// first one).
 	/// </summary>
 	public interface IDataTableValidator
 	{

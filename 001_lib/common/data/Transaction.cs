@@ -18,8 +18,20 @@ namespace lib.data
 			public ParameterRow parameterRow;
 		}
 
+		/// <summary>
+		/// A DataSet whose row changes the server also records in its audit trail under the
+		/// control key.
+		/// </summary>
+		[Serializable]
+		public class AuditTrail
+		{
+			public string controlKey;
+			public DataSet dataSet;
+		}
+
 		private ArrayList sqlStatements=new ArrayList();
 		private ArrayList dataSets=new ArrayList();
+		private ArrayList auditTrails=new ArrayList();
 
 		public Transaction()
 		{
@@ -38,6 +50,30 @@ namespace lib.data
 			dataSets.Add(a_ds);
 		}
 
+		public void addDataSetWithAuditTrail(string a_control_key, DataSet a_ds)
+		{
+			addDataSet(a_ds);
+			AuditTrail trail=new AuditTrail();
+			trail.controlKey=a_control_key;
+			trail.dataSet=a_ds;
+			auditTrails.Add(trail);
+		}
+
+		/// <summary>
+		/// One transaction doing the work of a_trans in their order.
+		/// </summary>
+		public static Transaction mergeTransactions(Transaction[] a_trans)
+		{
+			Transaction result=new Transaction();
+			foreach (Transaction tran in a_trans)
+			{
+				result.sqlStatements.AddRange(tran.sqlStatements);
+				result.dataSets.AddRange(tran.dataSets);
+				result.auditTrails.AddRange(tran.auditTrails);
+			}
+			return result;
+		}
+
 		public IList getSqlStatements()
 		{
 			return sqlStatements;
@@ -46,6 +82,11 @@ namespace lib.data
 		public IList getDataSets()
 		{
 			return dataSets;
+		}
+
+		public IList getAuditTrails()
+		{
+			return auditTrails;
 		}
 	}
 }

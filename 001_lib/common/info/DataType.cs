@@ -12,6 +12,7 @@ namespace lib.info
 		NUMBER,
 		DATE,
 		DATETIME,
-		BOOLEAN
+		BOOLEAN,
+		VarChar
 	}
 }

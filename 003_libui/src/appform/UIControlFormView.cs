@@ -9,6 +9,7 @@ using lib.client;
 using lib.ui;
 using lib.ui.control;
 using lib.ui.form;
+using SQEditStyle = lib.ui.UIDataSetControlEditStyle;
 
 namespace lib.ui.appform
 {

@@ -84,9 +84,9 @@ namespace lib.ui.appform
 			this.datasetControl.clearAfterSave = false;
 			this.datasetControl.controlKey = "SYS_SETTING";
 			this.datasetControl.openWhenInit = true;
-			this.datasetControl.DataSetOpenAfter += new lib.ui.UIDataSetControl.UIDataSetControlDataSetEventHandler(this.uiControl_DataSetOpenAfter);
-			this.datasetControl.DataSetSaveAfter += new lib.ui.UIDataSetControl.UIDataSetControlDataSetEventHandler(this.datasetControl_DataSetSaveAfter);
-			this.datasetControl.DataSetSaveBefore += new lib.ui.UIDataSetControl.UIDataSetControlDataSetCancelEventHandler(this.uiControl_DataSetSaveBefore);
+			this.datasetControl.DataSetOpenAfter += new lib.ui.appform.UIDataSetControl.UIDataSetControlDataSetEventHandler(this.uiControl_DataSetOpenAfter);
+			this.datasetControl.DataSetSaveAfter += new lib.ui.appform.UIDataSetControl.UIDataSetControlDataSetEventHandler(this.datasetControl_DataSetSaveAfter);
+			this.datasetControl.DataSetSaveBefore += new lib.ui.appform.UIDataSetControl.UIDataSetControlDataSetCancelEventHandler(this.uiControl_DataSetSaveBefore);
 			// 
 			// tbNew
 			// 

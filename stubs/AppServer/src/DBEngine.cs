@@ -87,6 +87,7 @@ namespace appserver
 					foreach (DataSet ds in a_tran.getDataSets())
 						foreach (DataTable tbl in ds.Tables)
 							count+=data.applyChanges(tbl);
+					writeAuditTrail(a_tran);
 					data.db.AcceptChanges();
 					return count;
 				}
