@@ -170,7 +170,10 @@ namespace appserver
 		/// <summary>
 		/// A control (control rows: control_key, lookup_key, auto_key, auto_field, pk_fields,
 		/// validation_rule) has one table per control_table row (control_key, seq, table_name,
-		/// filter), the master first.
+		/// filter), the master first; the client reads lookup_key (a lookup to choose the record
+		/// to open), auto_key (a C# expression of the sequence's next value id and the first row of
+		/// each table) with auto_field (the column it fills when empty), and pk_fields (the master
+		/// columns copied into new detail rows).
 		/// </summary>
 		private DataRow control(string a_control_key)
 		{
@@ -190,6 +193,8 @@ namespace appserver
 			foreach (DataRow def in data.select("control_table", "control_key=@key", "seq", p).Rows)
 			{
 				DataTable tbl=data.select(def["table_name"].ToString(), def["filter"].ToString(), null, a_row);
+				// no key constraint: a new row gets its key (or an auto key) only when it is saved
+				tbl.PrimaryKey=null;
 				ds.Tables.Add(a_with_rows?tbl:tbl.Clone());
 			}
 			return ds;
