@@ -77,6 +77,14 @@ namespace lib.data
 			return values.ContainsKey(a_name);
 		}
 
+		/// <summary>
+		/// The value of the parameter; null when there is none of that name.
+		/// </summary>
+		public object this[string a_name]
+		{
+			get { return values[a_name]; }
+		}
+
 		public object getParameter(string a_name)
 		{
 			return values[a_name];

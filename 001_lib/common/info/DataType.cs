@@ -12,6 +12,11 @@ namespace lib.info
 		NUMBER,
 		DATE,
 		DATETIME,
-		BOOLEAN
+		BOOLEAN,
+		// the spellings the screens' check boxes and grid column styles also use
+		None,
+		String,
+		VarChar,
+		DateTime
 	}
 }

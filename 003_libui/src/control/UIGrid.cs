@@ -646,9 +646,8 @@ namespace lib.ui.control
 
          if (! e.Cancel)
          {
-            // This is looked up by the exact column key, while setGridColumnStyles uses the
-            // lower-cased key, so a style stored under a lower-case name may not be found here
-            // when the key has upper-case letters.
+            // This is looked up by the exact column key, setGridColumnStyles by the lower-cased
+            // key; getAllStyles ignores case, so both find the style.
             UIGridColumnStyle datastyle = gridAttribute.columnStyles.getAllStyles()[e.Column.Key] as UIGridColumnStyle;
             if (datastyle != null)
             {

@@ -41,6 +41,30 @@ namespace lib.ui.util
 		}
 
 		/// <summary>
+		/// The same for a tree: the rows become UITreeNodes under a_root, folders holding their
+		/// functions.
+		/// </summary>
+		public static void constructFunctionHierachy(DataTable a_functions, UITreeNode a_root)
+		{
+			IDictionary folders=new Hashtable();
+			IList nodes=new ArrayList();
+			foreach (DataRow row in a_functions.Rows)
+			{
+				UITreeNode node=new UITreeNode();
+				node.id=row["func_code"].ToString();
+				node.Text=row["name"].ToString();
+				nodes.Add(node);
+				if (!Library.isEmpty(row["folder_code"]))
+					folders[row["folder_code"].ToString()]=node;
+			}
+			for (int i=0; i<nodes.Count; i++)
+			{
+				UITreeNode parent=folders[a_functions.Rows[i]["parent_code"].ToString()] as UITreeNode;
+				(parent==null?a_root:parent).Nodes.Add((UITreeNode)nodes[i]);
+			}
+		}
+
+		/// <summary>
 		/// Makes a_client, just added to a_form's controls in place of another, the MDI area that
 		/// a_form's MDI children go to. .NET's Form takes the MdiClient added to its controls;
 		/// Mono's keeps the one it made unless it is set here.

@@ -1,0 +1,6 @@
+// Namespaces that the first commit's lib.ui files name in using directives, though none of the
+// types they use lives in them.
+namespace lib.common {}
+namespace lib.shared {}
+namespace lib.rpt {}
+namespace lib.ui.config {}
