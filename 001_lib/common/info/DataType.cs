@@ -13,6 +13,10 @@ namespace lib.info
 		DATE,
 		DATETIME,
 		BOOLEAN,
-		VarChar
+		// the spellings the screens' check boxes and grid column styles also use
+		None,
+		String,
+		VarChar,
+		DateTime
 	}
 }

@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.Data;
 
 namespace lib.util
@@ -15,21 +14,6 @@ namespace lib.util
 			{
 				if (a_dest.Table.Columns.Contains(col.ColumnName))
 					a_dest[col.ColumnName]=a_src[col];
-			}
-		}
-
-		/// <summary>
-		/// Marks deleted each row of a_src whose a_key_col value a current row of a_dest has.
-		/// </summary>
-		public static void removeDataRow(DataTable a_src, DataTable a_dest, string a_key_col)
-		{
-			Hashtable keys=new Hashtable();
-			foreach (DataRow row in a_dest.Select())
-				keys[row[a_key_col].ToString()]=row;
-			foreach (DataRow row in a_src.Select())
-			{
-				if (keys.ContainsKey(row[a_key_col].ToString()))
-					row.Delete();
 			}
 		}
 
