@@ -36,7 +36,7 @@ namespace lib.util
 				IExpressionEvaluator evaluator=(IExpressionEvaluator)evaluators[source];
 				if (evaluator==null)
 				{
-					evaluator=(IExpressionEvaluator)ScriptCompiler.createInstance("lib.util.evaluator.Evaluator", source, new string[]{"System.dll", "System.Data.dll", "System.Xml.dll", typeof(IExpressionEvaluator).Assembly.Location});
+					evaluator=(IExpressionEvaluator)ScriptCompiler.createInstance("lib.util.evaluator.Evaluator", source, new string[]{"System.Data.dll", typeof(IExpressionEvaluator).Assembly.Location});
 					evaluators[source]=evaluator;
 				}
 				return evaluator;

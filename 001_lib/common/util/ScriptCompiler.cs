@@ -16,6 +16,9 @@ namespace lib.util
 			CompilerParameters param=new CompilerParameters();
 			param.GenerateInMemory=true;
 			param.GenerateExecutable=false;
+			// the framework assemblies that System.Data's types (DataTable, DataRow) build on
+			param.ReferencedAssemblies.Add("System.dll");
+			param.ReferencedAssemblies.Add("System.Xml.dll");
 			string dir=AppDomain.CurrentDomain.BaseDirectory;
 			foreach (string reference in a_references)
 			{

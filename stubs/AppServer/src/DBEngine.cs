@@ -195,6 +195,7 @@ namespace appserver
 				DataTable tbl=data.select(def["table_name"].ToString(), def["filter"].ToString(), null, a_row);
 				// no key constraint: a new row gets its key (or an auto key) only when it is saved
 				tbl.PrimaryKey=null;
+				foreach (DataColumn col in tbl.Columns) col.AllowDBNull=true;
 				ds.Tables.Add(a_with_rows?tbl:tbl.Clone());
 			}
 			return ds;
