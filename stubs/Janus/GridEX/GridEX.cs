@@ -116,10 +116,22 @@ namespace Janus.Windows.GridEX
 		/// </summary>
 		private void retrieveIfEmpty()
 		{
-			if (DataSource != null && (rootTable == null || rootTable.Columns.Count == 0))
+			DataSet set = DataSource as DataSet;
+			bool listThere = set == null || String.IsNullOrEmpty(DataMember) || set.Tables.Contains(DataMember);
+			if (DataSource != null && listThere && (rootTable == null || rootTable.Columns.Count == 0))
 			{
 				RetrieveStructure();
 			}
+		}
+
+		/// <summary>
+		/// A DataSet's table that the grid names may come only at the DataSet's EndInit, after the
+		/// grid was bound; the grid then takes its columns when it is placed.
+		/// </summary>
+		protected override void OnBindingContextChanged(EventArgs e)
+		{
+			retrieveIfEmpty();
+			base.OnBindingContextChanged(e);
 		}
 
 		protected override void OnDataSourceChanged(EventArgs e)
@@ -439,22 +451,24 @@ namespace Janus.Windows.GridEX
 		}
 
 		/// <summary>
-		/// Adds an empty record, with the columns' default values, to the bound table and makes its
-		/// first shown cell current.
+		/// Starts a new record of the bound list, with the columns' default values, and makes its
+		/// first shown cell current; the table takes it (and checks its constraints) when the row
+		/// is left.
 		/// </summary>
 		private void addNewRow()
 		{
-			DataTable table = ((DataView) rowManager().List).Table;
-			newRow = table.NewRow();
+			CurrencyManager manager = rowManager();
+			manager.AddNew();
+			DataRowView item = (DataRowView) manager.Current;
+			newRow = item.Row;
 			foreach (GridEXColumn col in rootTable.Columns)
 			{
 				if (col.DefaultValue != null)
 				{
-					newRow[col.DataMember] = col.DefaultValue;
+					item[col.DataMember] = col.DefaultValue;
 				}
 			}
 			newRowEdited = false;
-			table.Rows.Add(newRow);
 			foreach (DataGridViewRow row in Rows)
 			{
 				if (isNewRow(row.Index))
@@ -478,20 +492,41 @@ namespace Janus.Windows.GridEX
 		}
 
 		/// <summary>
-		/// A new record left for another row before any of its cells was edited is deleted again,
-		/// once the grid has moved.
+		/// Going to another row drops a new record none of whose cells was edited, and has the
+		/// table take an edited one: a record the table refuses (a missing key) is shown and kept
+		/// current.
 		/// </summary>
+		protected override bool SetCurrentCellAddressCore(int columnIndex, int rowIndex, bool setAnchorCellAddress, bool validateCurrentCell, bool throughMouseClick)
+		{
+			if (newRow != null && CurrentRow != null && isNewRow(CurrentRow.Index) && rowIndex != CurrentRow.Index)
+			{
+				if (! newRowEdited)
+				{
+					newRow = null;
+					rowManager().CancelCurrentEdit();
+				}
+				else
+				{
+					try
+					{
+						rowManager().EndCurrentEdit();
+					}
+					catch (Exception ex)
+					{
+						MessageBox.Show(FindForm(), ex.Message);
+						return false;
+					}
+				}
+			}
+			return base.SetCurrentCellAddressCore(columnIndex, rowIndex, setAnchorCellAddress, validateCurrentCell, throughMouseClick);
+		}
+
 		protected override void OnRowEnter(DataGridViewCellEventArgs e)
 		{
 			base.OnRowEnter(e);
 			if (newRow != null && ! isNewRow(e.RowIndex))
 			{
-				DataRow left = newRow;
 				newRow = null;
-				if (! newRowEdited)
-				{
-					BeginInvoke((MethodInvoker) delegate { left.Delete(); });
-				}
 			}
 		}
 
@@ -820,8 +855,9 @@ namespace Janus.Windows.GridEX
 
 		/// <summary>
 		/// Delete deletes the selected rows unless a handler took the key; Space switches a check box;
-		/// Down below the last row starts a new record; with EnterKeyBehavior None, Enter outside an
-		/// editor reaches the KeyDown handlers and leaves the current cell where it was.
+		/// Escape drops a new record; Down below the last row starts a new record; with
+		/// EnterKeyBehavior None, Enter outside an editor reaches the KeyDown handlers and leaves the
+		/// current cell where it was.
 		/// </summary>
 		protected override void OnKeyDown(KeyEventArgs e)
 		{
@@ -834,6 +870,12 @@ namespace Janus.Windows.GridEX
 			if (e.KeyData == Keys.Space && ! e.Handled && CurrentCell != null)
 			{
 				toggleCheckBox(CurrentCell.RowIndex, CurrentCell.ColumnIndex);
+			}
+			if (e.KeyData == Keys.Escape && ! e.Handled && current != null && newRow != null && isNewRow(current.RowIndex))
+			{
+				newRow = null;
+				rowManager().CancelCurrentEdit();
+				e.Handled = true;
 			}
 			if (e.KeyData == Keys.Down && ! e.Handled && AllowAddNew && ! ReadOnly && newRow == null && (CurrentRow == null || CurrentRow.Index == Rows.Count - 1))
 			{
