@@ -27,6 +27,7 @@ namespace tests
 		public ControlsTests(AppServerFixture a_fixture)
 		{
 			UIViewLogin.login("HK", "ST01", "eng", "ADMIN", "admin123");
+			ClientInfo.initSetupSetting();
 			ClientInfo.LookupProcesser=new MTSLookupTableProcessor();
 			ClientInfo.CurrentIconLibrary=new MTSIconLib();
 		}
