@@ -13,7 +13,6 @@ namespace lib.ui.control
 	/// selected, the column styles, the columns of loaded rows that stay as loaded, and the
 	/// criteria table of a selection-criteria grid.
 	/// </summary>
-	[TypeConverter(typeof(ExpandableObjectConverter))]
 	public class UIGridAttribute
 	{
 		private bool _allowAddNew=true;

@@ -208,11 +208,6 @@ namespace lib.ui.control
 	/// </summary>
 	public class UIGridColumnStyleCollection : CollectionBase
 	{
-		public UIGridColumnStyle this[int a_index]
-		{
-			get { return (UIGridColumnStyle) List[a_index]; }
-		}
-
 		public int Add(UIGridColumnStyle a_style)
 		{
 			return List.Add(a_style);
