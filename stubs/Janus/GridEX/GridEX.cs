@@ -521,6 +521,28 @@ namespace Janus.Windows.GridEX
 			return base.SetCurrentCellAddressCore(columnIndex, rowIndex, setAnchorCellAddress, validateCurrentCell, throughMouseClick);
 		}
 
+		/// <summary>
+		/// Leaving the grid (a toolbar action moves the focus away first) has the table take an
+		/// edited new record too; a record the table refuses keeps the focus in the grid.
+		/// </summary>
+		protected override void OnValidating(CancelEventArgs e)
+		{
+			if (newRow != null && newRowEdited)
+			{
+				try
+				{
+					rowManager().EndCurrentEdit();
+					newRow = null;
+				}
+				catch (Exception ex)
+				{
+					MessageBox.Show(FindForm(), ex.Message);
+					e.Cancel = true;
+				}
+			}
+			base.OnValidating(e);
+		}
+
 		protected override void OnRowEnter(DataGridViewCellEventArgs e)
 		{
 			base.OnRowEnter(e);
