@@ -1,7 +1,9 @@
 // Stands in for the application server (not in this repository): publishes its services over
-// .NET Remoting on 127.0.0.1 and the broadcast centre's socket on the next port.
+// .NET Remoting on 127.0.0.1, the broadcast centre's socket on the next port and the fax server
+// on the one after; faxes go to the fax_outbox folder beside the backup folder.
 using System;
 using System.Collections;
+using System.IO;
 using System.Runtime.Remoting;
 using System.Runtime.Remoting.Channels;
 using System.Runtime.Remoting.Channels.Tcp;
@@ -17,6 +19,8 @@ namespace appserver
 		public ServerData data;
 		private TcpChannel channel;
 		private BroadcastCentre broadcast;
+		private FaxServer fax;
+		public string faxOutbox;
 		private ArrayList services=new ArrayList();
 
 		/// <summary>
@@ -40,6 +44,10 @@ namespace appserver
 			host.publish(new DBEngine(host.data), ServiceNames.DB_ENGINE);
 			host.publish(new SeqGenerator(host.data), ServiceNames.SEQ_GENERATOR);
 			host.publish(host.broadcast, ServiceNames.BROADCAST);
+			FaxOutbox outbox=new FaxOutbox(Path.Combine(Path.GetDirectoryName(Path.GetFullPath(a_backup_dir)), "fax_outbox"));
+			host.faxOutbox=outbox.folder;
+			host.fax=new FaxServer(a_port+FaxServer.PORT_OFFSET, outbox);
+			host.publish(new FaxService(outbox), ServiceNames.FAX);
 			return host;
 		}
 
@@ -55,6 +63,7 @@ namespace appserver
 			channel.StopListening(null);
 			ChannelServices.UnregisterChannel(channel);
 			broadcast.stop();
+			fax.stop();
 		}
 	}
 }
