@@ -398,5 +398,18 @@ namespace lib.ui.form
 			}
 
 		}
+
+		/// <summary>
+		/// Mono paints an MDI child's title bar itself and does not repaint it when only the text
+		/// changes (the server clock's title ticks); a move there and back repaints it.
+		/// </summary>
+		protected override void OnTextChanged(EventArgs e)
+		{
+			base.OnTextChanged(e);
+			if (IsMdiChild && IsHandleCreated && WindowState == FormWindowState.Normal) {
+				Location = new Point(Left + 1, Top);
+				Location = new Point(Left - 1, Top);
+			}
+		}
 	}
 }
