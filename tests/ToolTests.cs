@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.IO;
 using System.Reflection;
 using System.Runtime.ExceptionServices;
@@ -170,6 +171,66 @@ namespace tests
 			click(view, "btnCancel_Click", DialogResult.OK);
 			Assert.Equal(DialogResult.Cancel, form.DialogResult);
 			Assert.True(form.IsDisposed);
+		}
+
+		/// <summary>
+		/// The fax screen with two recipients and a_attachments, set to send from this PC or
+		/// through the server; the in-process server's fax server is on a free port, so the
+		/// system setting is pointed at it.
+		/// </summary>
+		private UIViewFax faxScreen(string a_route, string a_attachments)
+		{
+			lock (fixture.host.data)
+				fixture.host.data.table("system_setting").Rows[0]["fax_server"]="127.0.0.1:"+(AppInfo.PortRemoting+2);
+			ClientInfo.resetSystemSetting();
+			UIViewFax view=new UIViewFax();
+			show(view);
+			view.setToFax("21234567=Alice;29876543=Bob");
+			view.setAttachment(a_attachments);
+			((RadioButton)field(view, a_route)).Checked=true;
+			return view;
+		}
+
+		[Fact]
+		public void faxGoesToTheOutboxEachWay()
+		{
+			string attachment=Path.GetTempFileName();
+			File.WriteAllText(attachment, "page one of the fax");
+			foreach (string[] route in new string[][]{new string[]{"rbSendLocal", "this PC"}, new string[]{"rbSendServer", "the application server"}})
+			{
+				UIViewFax view=faxScreen(route[0], attachment);
+				ArrayList before=new ArrayList(files(fixture.host.faxOutbox));
+				click(view, "btnFax_Click", DialogResult.OK);
+				ArrayList added=new ArrayList(files(fixture.host.faxOutbox));
+				foreach (string file in before) added.Remove(file);
+				Assert.Single(added);
+				string text=File.ReadAllText((string)added[0]);
+				Assert.StartsWith("Sent from: "+route[1], text);
+				Assert.Contains("To: 21234567=Alice\nTo: 29876543=Bob\n", text);
+				Assert.Contains(attachment+" (19 bytes)\npage one of the fax\n", text);
+				Assert.Equal(DialogResult.OK, view.FindForm().DialogResult);
+				view.FindForm().Dispose();
+			}
+			File.Delete(attachment);
+		}
+
+		[Fact]
+		public void aMissingAttachmentOrNumberIsRefused()
+		{
+			string attachment=Path.GetTempFileName();
+			foreach (string route in new string[]{"rbSendLocal", "rbSendServer"})
+			{
+				UIViewFax view=faxScreen(route, attachment+"\n/no/such/page.pdf\n");
+				int before=files(fixture.host.faxOutbox).Length;
+				Assert.Equal("Error.NoFile", Assert.Throws<AppException>(delegate { click(view, "btnFax_Click", DialogResult.OK); }).getReskey());
+				Assert.Equal(before, files(fixture.host.faxOutbox).Length);
+				view.FindForm().Dispose();
+			}
+			UIViewFax noNumber=faxScreen("rbSendServer", attachment);
+			noNumber.setToFax("");
+			Assert.Equal("Error.NoFaxNumber", Assert.Throws<AppException>(delegate { click(noNumber, "btnFax_Click", DialogResult.OK); }).getReskey());
+			noNumber.FindForm().Dispose();
+			File.Delete(attachment);
 		}
 	}
 }
