@@ -20,8 +20,8 @@ using Xunit;
 namespace tests
 {
 	/// <summary>
-	/// The application server stand-in hosted in this process on a free port (and the next one for
-	/// the broadcast socket); the client's AppInfo points at it.
+	/// The application server stand-in hosted in this process on a free port (and the next two for
+	/// the broadcast socket and the fax server); the client's AppInfo points at it.
 	/// </summary>
 	public class AppServerFixture : IDisposable
 	{
@@ -36,8 +36,9 @@ namespace tests
 				first.Start();
 				port=((IPEndPoint)first.LocalEndpoint).Port;
 				TcpListener next=new TcpListener(IPAddress.Loopback, port+1);
-				try { next.Start(); next.Stop(); first.Stop(); break; }
-				catch (SocketException) { first.Stop(); }
+				TcpListener fax=new TcpListener(IPAddress.Loopback, port+2);
+				try { next.Start(); next.Stop(); fax.Start(); fax.Stop(); first.Stop(); break; }
+				catch (SocketException) { next.Stop(); first.Stop(); }
 			}
 			host=AppServerHost.start(port, Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "AppServerData.xml"), Path.Combine(Path.GetTempPath(), "mts-backup"));
 			AppInfo.HostRemoting="127.0.0.1";
