@@ -10,7 +10,7 @@ namespace lib.data
 	/// the order they were added in.
 	/// </summary>
 	[Serializable]
-	public class ParameterRow
+	public partial class ParameterRow
 	{
 		private ArrayList names=new ArrayList();
 		private Hashtable values=new Hashtable();

@@ -12,6 +12,8 @@ namespace lib.info
 		NUMBER,
 		DATE,
 		DATETIME,
-		BOOLEAN
+		BOOLEAN,
+		// the spelling UIViewInterfaceFileUpload uses
+		DateTime=DATETIME
 	}
 }
