@@ -27,6 +27,22 @@ namespace appserver
 
 
 			// area: interface files (issue 11)
+			query("UIViewInterfaceFile.GetUploadStatus", "ifc_upload", null, "seq");
+			query("UIViewInterfaceFile.GetExportStatus", "ifc_export", null, "seq");
+			query("UIViewInterfaceFile.GetLog", "ifc_log", "log_date=@today", "log_id");
+			query("UIViewInterfaceFile.GetExportParams", "ifc_export_param", "seq=@seq", "param_key");
+			statements["UIViewInterfaceFile.SetUploadFile"]=setColumns("ifc_upload", "seq=@seq", "upload_files");
+			statements["UIViewInterfaceFile.SetUploadTime"]=setColumns("ifc_upload", "seq=@seq", "upload_time");
+			statements["UIViewInterfaceFile.SetExportFile"]=setColumns("ifc_export", "seq=@seq", "download_files");
+			statements["UIViewInterfaceFile.SetExportTime"]=setColumns("ifc_export", "seq=@seq", "download_time");
+			statements["UIViewInterfaceFile.UpdateExportParams"]=setColumns("ifc_export_param", "seq=@seq and param_key=@param_key", "param_value");
+			queries["UIViewInterfaceFile.PNSUpload"]=(QueryHandler)processUpload;
+			queries["UIViewInterfaceFile.PNSExport"]=(QueryHandler)runExport;
+			query("UIViewInterfaceFileUpload.GetStatus", "ifc_upload", null, "seq");
+			query("UIViewInterfaceFileUpload.GetLog", "ifc_log", "log_date=@today", "log_id");
+			query("UIViewInterfaceFileUpload.GetDownloadInfo", "ifc_export", "download_key=@download_key", null);
+			query("UIViewInterfaceFileUploadProcess.CheckProcessed", "ifc_upload", "seq=@seq and process_time>=upload_time", null);
+			queries["UIViewInterfaceFileUploadProcess.GetUploadCount"]=(QueryHandler)uploadCount;
 
 
 			// area: main window (issue 5)
