@@ -5,11 +5,6 @@ namespace lib.data
 {
 	public partial class ParameterRow
 	{
-		public object this[string a_name]
-		{
-			get { return getParameter(a_name); }
-		}
-
 		/// <summary>
 		/// A ParameterRow of the columns of a_row named in a_columns (a comma list); their current
 		/// values when a_current, else their original ones.

@@ -12,8 +12,6 @@ namespace lib.info
 		NUMBER,
 		DATE,
 		DATETIME,
-		BOOLEAN,
-		// the spelling UIViewInterfaceFileUpload uses
-		DateTime=DATETIME
+		BOOLEAN
 	}
 }
