@@ -187,7 +187,7 @@ namespace appserver
 			new InterfacePrograms(data).run(program, param);
 			DataTable result=new DataTable("result");
 			result.Columns.Add("file");
-			result.Rows.Add(param["a_file"]);
+			result.Rows.Add(param.getParameter("a_file"));
 			return result;
 		}
 	}

@@ -75,9 +75,9 @@ namespace appserver
 		{
 			return delegate(ParameterRow a_param)
 			{
-				string[] lines=File.ReadAllLines(path(IMPORT, a_param["a_file"].ToString()));
-				char sep=separator(a_param["a_upload_type"].ToString());
-				int seq=Library.toInt(a_param["a_seq"]);
+				string[] lines=File.ReadAllLines(path(IMPORT, a_param.getParameter("a_file").ToString()));
+				char sep=separator(a_param.getParameter("a_upload_type").ToString());
+				int seq=Library.toInt(a_param.getParameter("a_seq"));
 				DataTable tbl=data.table(a_table);
 				foreach (DataRow old in tbl.Select("seq="+seq)) old.Delete();
 				tbl.AcceptChanges();
@@ -110,14 +110,14 @@ namespace appserver
 			return delegate(ParameterRow a_param)
 			{
 				DataTable tbl=data.table(a_table);
-				string filter="["+a_date_column+"]="+ServerData.literal(DateTime.ParseExact(a_param["a_date"].ToString(), "yyyyMMdd", CultureInfo.InvariantCulture));
+				string filter="["+a_date_column+"]="+ServerData.literal(DateTime.ParseExact(a_param.getParameter("a_date").ToString(), "yyyyMMdd", CultureInfo.InvariantCulture));
 				foreach (string name in a_param.getParameterNames())
 				{
-					if (tbl.Columns.Contains(name) && !Library.isEmpty(a_param[name]))
-						filter+=" and ["+name+"]="+ServerData.literal(a_param[name]);
+					if (tbl.Columns.Contains(name) && !Library.isEmpty(a_param.getParameter(name)))
+						filter+=" and ["+name+"]="+ServerData.literal(a_param.getParameter(name));
 				}
 				DataRow[] rows=tbl.Select(filter, tbl.PrimaryKey[0].ColumnName);
-				string sep=separator(a_param["a_export_type"].ToString()).ToString();
+				string sep=separator(a_param.getParameter("a_export_type").ToString()).ToString();
 				string[] lines=new string[rows.Length+1];
 				string[] fields=new string[tbl.Columns.Count];
 				for (int c=0; c<fields.Length; c++) fields[c]=tbl.Columns[c].ColumnName;
@@ -131,7 +131,7 @@ namespace appserver
 					}
 					lines[r+1]=string.Join(sep, fields);
 				}
-				string file=path(EXPORT, a_param["a_file"].ToString());
+				string file=path(EXPORT, a_param.getParameter("a_file").ToString());
 				Directory.CreateDirectory(Path.GetDirectoryName(file));
 				File.WriteAllLines(file, lines);
 				return rows.Length.ToString();
