@@ -48,10 +48,10 @@ namespace appserver
 		}
 
 		/// <summary>
-		/// Processes the records of import type seq, whose program is table_name: each record's
-		/// check failing gives a row (sortorder its line or cash movement number, error_msg); the others
-		/// are applied. With ignore_error N, any failing record rejects them all and a row of
-		/// sortorder -1 says so; otherwise a row of sortorder 0 counts them and the type's
+		/// Processes the records of import type seq, whose program is table_name: a record that
+		/// fails its check gives a row (sortorder its line or cash movement number, error_msg);
+		/// the others are applied. With ignore_error N, any failing record rejects them all and a
+		/// row of sortorder -1 says so; otherwise a row of sortorder 0 counts them and the type's
 		/// process_time is stamped. The outcome is logged.
 		/// </summary>
 		private DataTable processUpload(ParameterRow a_row, SqlParameterRow a_sql_param)
