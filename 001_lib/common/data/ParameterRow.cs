@@ -10,7 +10,7 @@ namespace lib.data
 	/// the order they were added in.
 	/// </summary>
 	[Serializable]
-	public class ParameterRow
+	public partial class ParameterRow
 	{
 		private ArrayList names=new ArrayList();
 		private Hashtable values=new Hashtable();
@@ -75,6 +75,14 @@ namespace lib.data
 		public bool containsParameter(string a_name)
 		{
 			return values.ContainsKey(a_name);
+		}
+
+		/// <summary>
+		/// The value of the parameter; null when there is none of that name.
+		/// </summary>
+		public object this[string a_name]
+		{
+			get { return values[a_name]; }
 		}
 
 		public object getParameter(string a_name)
