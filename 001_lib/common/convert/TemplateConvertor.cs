@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Globalization;
-using System.Text.RegularExpressions;
 
 namespace lib.convert
 {
@@ -25,16 +24,22 @@ namespace lib.convert
 		}
 
 		/// <summary>
-		/// a_template with every {format} made only of date and time pattern letters (such as
-		/// {yyyyMMdd}) replaced by a_date in that format; other places stay.
+		/// The date places a file name may hold, each a date format.
+		/// </summary>
+		private static readonly string[] DATE_FORMATS={"yyyyMMdd", "yyMMdd", "MMMyy"};
+
+		/// <summary>
+		/// a_template with {yyyyMMdd}, {yyMMdd} and {MMMyy} replaced by a_date in that format
+		/// (month names in English); other text stays.
 		/// </summary>
 		public static string convertTemplate(string a_template, DateTime a_date)
 		{
-			if (a_template==null) return null;
-			return Regex.Replace(a_template, "\\{([yMdHhmsf_:. -]+)\\}", delegate(Match m)
+			Hashtable values=new Hashtable();
+			foreach (string format in DATE_FORMATS)
 			{
-				return a_date.ToString(m.Groups[1].Value, CultureInfo.InvariantCulture);
-			});
+				values[format]=a_date.ToString(format, CultureInfo.InvariantCulture);
+			}
+			return convertTemplate(a_template, values);
 		}
 	}
 }
