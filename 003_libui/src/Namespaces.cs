@@ -4,3 +4,4 @@ namespace lib.common {}
 namespace lib.shared {}
 namespace lib.rpt {}
 namespace lib.ui.config {}
+namespace lib.ui.app {}
