@@ -316,7 +316,12 @@ namespace appserver
 				if (data.db.Tables.Contains("report_param"))
 					criteria.reportParam=data.select("report_param", "report_key=@key", "seq", p);
 				if (data.db.Tables.Contains("report_sort"))
+				{
 					criteria.reportSort=data.select("report_sort", "report_key=@key", "seq", p);
+					// the client shows a sort's caption as it comes: in a_lang
+					foreach (DataRow row in criteria.reportSort.Rows)
+						row["caption"]=Library.getLocalizedString(a_lang, row["caption"].ToString());
+				}
 				if ((criteria.reportParam==null || criteria.reportParam.Rows.Count==0) && (criteria.reportSort==null || criteria.reportSort.Rows.Count==0))
 					return null;
 				return criteria;
