@@ -89,6 +89,16 @@ namespace lib.ui.form
 				a_view.initializeUIForm();
 			}
 		}
+		/// <summary>
+		/// A view's exit disposes its form; Mono keeps the owner of a modal form disabled unless
+		/// the form is closed first.
+		/// </summary>
+		protected override void Dispose(bool disposing)
+		{
+			if (disposing && Modal)
+				Close();
+			base.Dispose(disposing);
+		}
 		#endregion
 		#region out
 		/// <summary>
