@@ -64,6 +64,7 @@ namespace lib.ui.control {
         /// </summary>
         private class GetDirBrowser : System.Windows.Forms.Design.FolderNameEditor {
             FolderNameEditor.FolderBrowser fBrowser;
+            string chosenPath = null;
 
             public GetDirBrowser() {
                 fBrowser =
@@ -80,12 +81,24 @@ namespace lib.ui.control {
             }
             public string FullPath {
                 get {
-                    return fBrowser.DirectoryPath;
+                    return chosenPath != null ? chosenPath : fBrowser.DirectoryPath;
                 }
             }
 
+            /// <summary>
+            /// Mono has no designer folder browser; its folder dialog stands in for it there.
+            /// </summary>
             public DialogResult ShowDialog(IWin32Window owner) {
-                return fBrowser.ShowDialog(owner);
+                try {
+                    return fBrowser.ShowDialog(owner);
+                } catch (System.NotImplementedException) {
+                    FolderBrowserDialog dialog = new FolderBrowserDialog();
+                    dialog.Description = fBrowser.Description;
+                    DialogResult result = dialog.ShowDialog(owner);
+                    chosenPath = dialog.SelectedPath;
+                    dialog.Dispose();
+                    return result;
+                }
             }
 
             /// <summary>
