@@ -153,7 +153,7 @@ namespace tests
 			Assert.Equal(2, dt.Rows.Count);
 		}
 
-		private static IList receiver(string a_user, string a_session)
+		internal static IList receiver(string a_user, string a_session)
 		{
 			ArrayList got=ArrayList.Synchronized(new ArrayList());
 			StreamingSocketConnector connector=new StreamingSocketConnector(null);
