@@ -10,6 +10,7 @@ using lib.exception;
 using lib.info;
 using lib.ui.appform;
 using lib.ui.control;
+using lib.ui.form;
 using Xunit;
 
 namespace tests
@@ -129,7 +130,8 @@ namespace tests
 			IList trader=AppServerTests.receiver("TRADER", "S-TRADER");
 			IList admin=AppServerTests.receiver("ADMIN", "S-ADMIN");
 			UIViewSendTodayNews view=new UIViewSendTodayNews();
-			view.initializeUI();
+			Form shown=UIForm.createForm(view);
+			shown.Show();
 			UIDataSetControl control=view.DataSetControl;
 			control.displayMessageAfterSave=false;
 			DataSet ds=control.dataSet;
@@ -139,12 +141,15 @@ namespace tests
 			group["usergroup_code"]="DEALER";
 			ds.Tables["usergroup_today_news"].Rows.Add(group);
 			control.saveDataSet();
+			// the next notice goes to all, as its box shows
+			Assert.True(((CheckBox)view.Controls.Find("checkAllUsers", true)[0]).Checked);
 			ds.Tables["today_news"].Rows[0]["subject"]="To all";
 			control.saveDataSet();
 			for (int i=0; i<250 && (trader.Count<2 || admin.Count<1); i++) Thread.Sleep(20);
 			Thread.Sleep(100);
 			Assert.Equal(new string[]{"To dealers", "To all"}, Array.ConvertAll(new ArrayList(trader).ToArray(), delegate(object a_text) { return ((string)a_text).Split('\r', '\n')[0]; }));
 			Assert.Single(admin);
+			shown.Dispose();
 		}
 	}
 }

@@ -741,6 +741,9 @@ namespace lib.ui.appform
 			setFirstControlFocus();
 			if(dataSetClearAfterHandler!=null) dataSetClearAfterHandler(this,ea);
 			endCurrentEdit(a_dataset);
+			// Mono's bound controls miss what is set on the new rows after the Clear, so they
+			// read them again.
+			if(containerControl!=null) foreach(DataTable dt in a_dataset.Tables) ((System.Windows.Forms.CurrencyManager)containerControl.BindingContext[dt]).Refresh();
 		}
 
 		[DefaultValue(true)]
