@@ -303,8 +303,8 @@ namespace appserver
 
 		/// <summary>
 		/// The report_param rows (col_name, caption, data_type, default, chk_value, where_cond,
-		/// hide) and report_sort rows (name, caption) of a_report_key in seq order; null for a
-		/// report that has neither.
+		/// hide) and report_sort rows (name, caption; null when none) of a_report_key in seq order;
+		/// null for a report that has neither.
 		/// </summary>
 		public ReportCriteria retrieveReportCriteria(string a_report_key, string a_lang)
 		{
@@ -324,6 +324,9 @@ namespace appserver
 				}
 				if ((criteria.reportParam==null || criteria.reportParam.Rows.Count==0) && (criteria.reportSort==null || criteria.reportSort.Rows.Count==0))
 					return null;
+				// the client hides its sort choice only when there is no sort table
+				if (criteria.reportSort!=null && criteria.reportSort.Rows.Count==0)
+					criteria.reportSort=null;
 				return criteria;
 			}
 		}
