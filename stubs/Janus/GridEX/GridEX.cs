@@ -694,6 +694,17 @@ namespace Janus.Windows.GridEX
 		}
 
 		/// <summary>
+		/// A typed text the column can't hold (a bad date, letters in a number) is refused with its
+		/// reason; the editor stays open until it is mended or Escape gives the old value back.
+		/// </summary>
+		protected override void OnDataError(bool displayErrorDialogIfNoHandler, DataGridViewDataErrorEventArgs e)
+		{
+			base.OnDataError(false, e);
+			MessageBox.Show(FindForm(), e.Exception.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Error);
+			e.Cancel = true;
+		}
+
+		/// <summary>
 		/// Raises UpdatingCell for an edited cell with the typed text parsed as the cell would (or the
 		/// value member of the row picked in a drop-down); Cancel keeps the editor open.
 		/// </summary>
