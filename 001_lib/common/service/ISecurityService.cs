@@ -23,6 +23,16 @@ namespace lib.service
 		IDictionary getClientCustomization();
 		void checkUserPassword(string a_policy, string a_user, string a_pwd);
 		void setPassword(string a_policy, string a_user, string a_pwd);
+		DataTable getAllFunction(string a_lang);
+		PasswordInfo getPasswordInfo(string a_policy, string a_user);
+		void setPasswordInfo(string a_policy, string a_user, PasswordInfo a_info);
+		string getLoginStatus(string a_lang, string a_policy, string a_user);
+		DataTable getPasswordPolicy(string a_policy);
+		void validatePassword(string a_policy, string a_user, string a_pwd);
+		void resetPasswordStatus(string a_policy, string a_user);
+		void removePasswordPolicyCache(string a_policy);
+		DataTable getAllLoginSessions();
+		void forceLogout(string a_session_id);
 	}
 
 	/// <summary>

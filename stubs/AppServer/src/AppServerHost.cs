@@ -33,10 +33,12 @@ namespace appserver
 			props["machineName"]="127.0.0.1";
 			BinaryServerFormatterSinkProvider serverProvider=new BinaryServerFormatterSinkProvider();
 			serverProvider.TypeFilterLevel=TypeFilterLevel.Full;
-			host.channel=new TcpChannel(props, new BinaryClientFormatterSinkProvider(), serverProvider);
+			ClientAddressSinkProvider addressProvider=new ClientAddressSinkProvider();
+			addressProvider.Next=serverProvider;
+			host.channel=new TcpChannel(props, new BinaryClientFormatterSinkProvider(), addressProvider);
 			ChannelServices.RegisterChannel(host.channel, false);
 			host.broadcast=new BroadcastCentre(a_port+StreamingProtocol.PORT_OFFSET);
-			host.publish(new SecurityService(host.data), ServiceNames.SECURITY);
+			host.publish(new SecurityService(host.data, host.broadcast), ServiceNames.SECURITY);
 			host.publish(new DBEngine(host.data), ServiceNames.DB_ENGINE);
 			host.publish(new SeqGenerator(host.data), ServiceNames.SEQ_GENERATOR);
 			host.publish(host.broadcast, ServiceNames.BROADCAST);

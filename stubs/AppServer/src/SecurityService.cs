@@ -17,13 +17,15 @@ using lib.util;
 
 namespace appserver
 {
-	public class SecurityService : MarshalByRefObject, ISecurityService
+	public partial class SecurityService : MarshalByRefObject, ISecurityService
 	{
 		private ServerData data;
+		private BroadcastCentre broadcast;
 
-		public SecurityService(ServerData a_data)
+		public SecurityService(ServerData a_data, BroadcastCentre a_broadcast)
 		{
 			data=a_data;
+			broadcast=a_broadcast;
 		}
 
 		public override object InitializeLifetimeService()
@@ -158,8 +160,7 @@ namespace appserver
 					userRow=user(typedUser);
 					policyRow=policy("DEFAULT");
 					pwdRow=password("DEFAULT", typedUser, false);
-					int maxFailure=Library.toInt(policyRow["max_failure_count"]);
-					if (userRow["user_status"].ToString()!="A" || (maxFailure>0 && Library.toInt(pwdRow["failure_count"])>=maxFailure))
+					if (userRow["user_status"].ToString()!="A" || lockReason(policyRow, pwdRow)!=null)
 						throw new AppException("Error.UserLocked", typedUser);
 					string expected=Encoding.ASCII.GetString(Library.encryptBytes(Encoding.ASCII.GetBytes(pwdRow["pwd_hash"].ToString()), Encoding.ASCII.GetBytes(key)));
 					if (expected!=a_encrypted_pwd)
@@ -180,7 +181,9 @@ namespace appserver
 				session["user_code"]=userCode;
 				session["status"]="A";
 				session["last_login_time"]=now;
+				session["login_machine_ip"]=System.Runtime.Remoting.Messaging.CallContext.GetData(ClientAddressSink.CLIENT_ADDRESS);
 				pwdRow["failure_count"]=0;
+				pwdRow["last_login"]=now;
 				data.sessions.AcceptChanges();
 				data.db.AcceptChanges();
 
@@ -196,9 +199,8 @@ namespace appserver
 				p.addParameter("station", info.session.station_id);
 				DataRow station=data.findRow("station", "site_id=@site and station_id=@station", p);
 				info.session.login_station_remark=station==null?null:station["remark"].ToString();
-				int expiryDays=Library.toInt(policyRow["pwd_expiry_day"]);
-				bool expires=expiryDays>0 && pwdRow["never_expire"].ToString()!="Y" && pwdRow["pwd_date"]!=DBNull.Value;
-				info.expiryDate=expires?((DateTime)pwdRow["pwd_date"]).AddDays(expiryDays):DateTime.MaxValue;
+				info.expiryDate=expiryDate(policyRow, pwdRow);
+				bool expires=info.expiryDate!=DateTime.MaxValue;
 				info.alertChangePassword=expires && now>=info.expiryDate.AddDays(-Library.toInt(policyRow["pwd_alert_day"])) && now<info.expiryDate;
 				info.forceChangePassword=pwdRow["force_change"].ToString()=="Y" || (expires && now>=info.expiryDate)
 					|| (info.alertChangePassword && policyRow["change_pwd_on_alert"].ToString()=="Y");
@@ -314,7 +316,8 @@ namespace appserver
 		}
 
 		/// <summary>
-		/// Stores the hash of a_pwd after checking it against the policy's lengths and digits.
+		/// Stores the hash of a_pwd after checking it against the policy (checkPassword); the
+		/// hash it replaces goes to the user's password history.
 		/// </summary>
 		public void setPassword(string a_policy, string a_user, string a_pwd)
 		{
@@ -323,15 +326,9 @@ namespace appserver
 				data.currentSession();
 				DataRow policyRow=policy(a_policy);
 				string pwd=a_pwd==null?"":a_pwd;
-				int min=Library.toInt(policyRow["min_pwd_length"]);
-				int max=Library.toInt(policyRow["max_pwd_length"]);
-				if (pwd.Length<min || (max>0 && pwd.Length>max))
-					throw new AppException("Error.PasswordLength", min.ToString(), max.ToString());
-				int digits=0;
-				foreach (char c in pwd) if (char.IsDigit(c)) digits++;
-				if (digits<Library.toInt(policyRow["min_digit_length"]))
-					throw new AppException("Error.PasswordDigit", policyRow["min_digit_length"].ToString());
+				checkPassword(policyRow, a_user, pwd);
 				DataRow pwdRow=password(a_policy, a_user, true);
+				keepHistory(pwdRow);
 				pwdRow["pwd_hash"]=Library.encryptPassword(policyRow["hash_method"].ToString(), a_user, pwd);
 				pwdRow["pwd_date"]=DateTime.Now;
 				pwdRow["force_change"]="N";
