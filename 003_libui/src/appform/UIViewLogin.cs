@@ -465,8 +465,8 @@ namespace lib.ui.appform {
 					// Close this form
 					this.FindForm().Dispose();
 					debugOut("login completed at server time " + ClientInfo.CurrentDBEngine.getSysDateTime());
-				} catch (VersionTooOldException e) {
-					if (ClientLib.showConfirm(this, ClientLib.getLocalizedExceptionMessage(e), MessageBoxButtons.YesNo) == DialogResult.Yes) {
+				} catch (VersionTooOldException e3) {
+					if (ClientLib.showConfirm(this, ClientLib.getLocalizedExceptionMessage(e3), MessageBoxButtons.YesNo) == DialogResult.Yes) {
 						startSystemUpgrade(connection, version);
 					}
 					quit();
@@ -523,7 +523,8 @@ namespace lib.ui.appform {
 			try {
 				// The threaded part of the Code must explicitly mark an STAThread attribute,
 				// so that Windows internally can use OLE
-				System.Threading.Thread.CurrentThread.ApartmentState = System.Threading.ApartmentState.STA;
+				if (System.Threading.Thread.CurrentThread.GetApartmentState() != System.Threading.ApartmentState.STA)
+					System.Threading.Thread.CurrentThread.ApartmentState = System.Threading.ApartmentState.STA;
 				System.Windows.Forms.Application.Run(UIMainForm.activeMainForm);
 			} catch (System.Exception ex) {
 				ClientLib.errHandle(this, ex);
@@ -664,8 +665,8 @@ namespace lib.ui.appform {
 		private void labelStation_LinkClicked(object sender, System.Windows.Forms.LinkLabelLinkClickedEventArgs e) {
 			UIViewLicenseInfo dialog = new UIViewLicenseInfo();
 			dialog.stationInfo = station;
-			dialog.ShowDialog(this);
-			station = dialog.stationInfo;
+			if (dialog.ShowDialog(this) == DialogResult.OK)
+				station = dialog.stationInfo;
 			refreshStation();
 		}
 
