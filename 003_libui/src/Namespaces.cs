@@ -4,3 +4,5 @@ namespace lib.common {}
 namespace lib.shared {}
 namespace lib.rpt {}
 namespace lib.ui.config {}
+namespace lib.resource {}
+namespace lib.ui.valueobj {}

@@ -11,22 +11,32 @@ namespace appserver
 	public partial class DBEngine
 	{
 		/// <summary>
-		/// a_join "table:key:column" (none when empty) adds that column of table to a_table,
+		/// a_ds (the tables of the control's control_table rows in seq order) with the joins of
+		/// those rows: a join "table:key:column" adds that column of table to the row's table,
 		/// each row getting the value of the table's row whose key equals its own.
 		/// </summary>
-		private void joinColumn(DataTable a_table, string a_join)
+		private DataSet joinColumns(string a_control_key, DataSet a_ds)
 		{
-			if (Library.isEmpty(a_join)) return;
-			string[] part=a_join.Split(':');
-			a_table.Columns.Add(part[2], data.table(part[0]).Columns[part[2]].DataType);
-			foreach (DataRow row in a_table.Rows)
+			ParameterRow p=new ParameterRow();
+			p.addParameter("key", a_control_key);
+			DataTable defs=data.select("control_table", "control_key=@key", "seq", p);
+			for (int i=0; i<defs.Rows.Count; i++)
 			{
-				ParameterRow p=new ParameterRow();
-				p.addParameter("key", row[part[1]]);
-				DataRow found=data.findRow(part[0], "["+part[1]+"]=@key", p);
-				if (found!=null) row[part[2]]=found[part[2]];
+				string join=defs.Rows[i]["join"].ToString();
+				if (Library.isEmpty(join)) continue;
+				string[] part=join.Split(':');
+				DataTable tbl=a_ds.Tables[i];
+				tbl.Columns.Add(part[2], data.table(part[0]).Columns[part[2]].DataType);
+				foreach (DataRow row in tbl.Rows)
+				{
+					ParameterRow k=new ParameterRow();
+					k.addParameter("key", row[part[1]]);
+					DataRow found=data.findRow(part[0], "["+part[1]+"]=@key", k);
+					if (found!=null) row[part[2]]=found[part[2]];
+				}
+				tbl.AcceptChanges();
 			}
-			a_table.AcceptChanges();
+			return a_ds;
 		}
 	}
 }

@@ -169,7 +169,7 @@ namespace appserver
 		/// <summary>
 		/// A control (control rows: control_key, lookup_key, auto_key, auto_field, pk_fields,
 		/// validation_rule) has one table per control_table row (control_key, seq, table_name,
-		/// filter, join), the master first.
+		/// filter), the master first.
 		/// </summary>
 		private DataRow control(string a_control_key)
 		{
@@ -189,7 +189,6 @@ namespace appserver
 			foreach (DataRow def in data.select("control_table", "control_key=@key", "seq", p).Rows)
 			{
 				DataTable tbl=data.select(def["table_name"].ToString(), def["filter"].ToString(), null, a_row);
-				joinColumn(tbl, def["join"].ToString());
 				ds.Tables.Add(a_with_rows?tbl:tbl.Clone());
 			}
 			return ds;
@@ -199,7 +198,7 @@ namespace appserver
 		{
 			lock (data)
 			{
-				return controlDataSet(a_control_key, null, false);
+				return joinColumns(a_control_key, controlDataSet(a_control_key, null, false));
 			}
 		}
 
@@ -207,7 +206,7 @@ namespace appserver
 		{
 			lock (data)
 			{
-				return controlDataSet(a_control_key, a_row, true);
+				return joinColumns(a_control_key, controlDataSet(a_control_key, a_row, true));
 			}
 		}
 
