@@ -88,7 +88,7 @@ namespace lib.ui.appform
 			this.datasetControl.clearAfterSave = false;
 			this.datasetControl.controlKey = "PWD_POLICY";
 			this.datasetControl.openWhenInit = true;
-			this.datasetControl.DataSetSaveAfter += new lib.ui.UIDataSetControl.UIDataSetControlDataSetEventHandler(this.datasetControl_DataSetSaveAfter);
+			this.datasetControl.DataSetSaveAfter += new lib.ui.appform.UIDataSetControl.UIDataSetControlDataSetEventHandler(this.datasetControl_DataSetSaveAfter);
 			// 
 			// tbNew
 			// 
@@ -380,7 +380,7 @@ namespace lib.ui.appform
 		/// Runs after the save so the server drops its cached policy only once the new values are
 		/// stored.
 		/// </summary>
-		private void datasetControl_DataSetSaveAfter(object sender, lib.ui.UIDataSetControlDataSetEventArgs e)
+		private void datasetControl_DataSetSaveAfter(object sender, lib.ui.appform.UIDataSetControlDataSetEventArgs e)
 		{
 			ISecurityService service = (ISecurityService)
 				ObjectRepository.getServerService(ServiceNames.SECURITY);

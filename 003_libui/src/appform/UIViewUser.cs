@@ -221,10 +221,10 @@ namespace lib.ui.appform
             this.datasetControl.controlKey = "USER";
             this.datasetControl.keyFieldControls.AddRange(new lib.ui.collection.ControlComponent[] {
                                                                                                        this.controlComponent1});
-            this.datasetControl.DataSetOpenAfter += new lib.ui.control.UIDataSetControl.UIDataSetControlDataSetEventHandler(this.uiControl_DataSetOpenAfter);
-            this.datasetControl.DataSetSaveAfter += new lib.ui.control.UIDataSetControl.UIDataSetControlDataSetEventHandler(this.datasetControl_DataSetSaveAfter);
-            this.datasetControl.DataSetClearAfter += new lib.ui.control.UIDataSetControl.UIDataSetControlDataSetEventHandler(this.datasetControl_DataSetClearAfter);
-            this.datasetControl.DataSetSaveBefore += new lib.ui.control.UIDataSetControl.UIDataSetControlDataSetCancelEventHandler(this.uiControl_DataSetSaveBefore);
+            this.datasetControl.DataSetOpenAfter += new lib.ui.appform.UIDataSetControl.UIDataSetControlDataSetEventHandler(this.uiControl_DataSetOpenAfter);
+            this.datasetControl.DataSetSaveAfter += new lib.ui.appform.UIDataSetControl.UIDataSetControlDataSetEventHandler(this.datasetControl_DataSetSaveAfter);
+            this.datasetControl.DataSetClearAfter += new lib.ui.appform.UIDataSetControl.UIDataSetControlDataSetEventHandler(this.datasetControl_DataSetClearAfter);
+            this.datasetControl.DataSetSaveBefore += new lib.ui.appform.UIDataSetControl.UIDataSetControlDataSetCancelEventHandler(this.uiControl_DataSetSaveBefore);
             this.customTaskActions.actions.AddRange(new lib.ui.form.UITaskAction[] {
                                                                                        this.uiTaskAction1,
                                                                                        this.taskResetPwd});
@@ -812,7 +812,7 @@ namespace lib.ui.appform
 			uiGrid1.deleteSelectedRows();
 		}
 
-		private void uiControl_DataSetSaveBefore(object sender, lib.ui.control.UIDataSetControlDataSetCancelEventArgs e)
+		private void uiControl_DataSetSaveBefore(object sender, lib.ui.appform.UIDataSetControlDataSetCancelEventArgs e)
 		{
 			// The function tree is not data-bound, so its checks must be copied into user_access
 			// before the dataset is saved.

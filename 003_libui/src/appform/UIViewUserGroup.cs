@@ -143,9 +143,9 @@ namespace lib.ui.appform
             this.datasetControl.controlKey = "USER_GROUP";
             this.datasetControl.keyFieldControls.AddRange(new lib.ui.collection.ControlComponent[] {
                                                                                                        this.controlComponent1});
-            this.datasetControl.DataSetSaveBefore += new lib.ui.control.UIDataSetControl.UIDataSetControlDataSetCancelEventHandler(this.uiControl_DataSetSaveBefore);
-            this.datasetControl.DataSetClearAfter += new lib.ui.control.UIDataSetControl.UIDataSetControlDataSetEventHandler(this.uiControl_DataSetClearAfter);
-            this.datasetControl.DataSetOpenAfter += new lib.ui.control.UIDataSetControl.UIDataSetControlDataSetEventHandler(this.uiControl_DataSetOpenAfter);
+            this.datasetControl.DataSetSaveBefore += new lib.ui.appform.UIDataSetControl.UIDataSetControlDataSetCancelEventHandler(this.uiControl_DataSetSaveBefore);
+            this.datasetControl.DataSetClearAfter += new lib.ui.appform.UIDataSetControl.UIDataSetControlDataSetEventHandler(this.uiControl_DataSetClearAfter);
+            this.datasetControl.DataSetOpenAfter += new lib.ui.appform.UIDataSetControl.UIDataSetControlDataSetEventHandler(this.uiControl_DataSetOpenAfter);
             // 
             // uiButton1
             // 
