@@ -108,13 +108,17 @@ namespace tests
 		}
 
 		[Fact]
-		public void deleteAsksFirstAndDeletesOnYesOnly()
+		public void deleteAsksFirstAndDeletesLoadedAndNewRowsOnYesOnly()
 		{
 			fixture.host.data.table("code_table").Rows.Add("DEL", "X1", "To delete");
 			UIDataSetControl c=control("CODE_TABLE", UIDataSetControlEditStyle.SingleMasterRecord, "DEL");
 			answer(DialogResult.No);
 			c.deleteDataSet();
 			Assert.NotEmpty(serverRows("code_table", "code_table_type='DEL'"));
+			DataRow added=c.dataSet.Tables[0].NewRow();
+			added["code_table_type"]="DEL";
+			added["code_table_key"]="X2";
+			c.dataSet.Tables[0].Rows.Add(added);
 			answer(DialogResult.Yes);
 			c.deleteDataSet();
 			Assert.Empty(serverRows("code_table", "code_table_type='DEL'"));

@@ -825,7 +825,8 @@ namespace lib.ui.appform
 						enableCalcAggregate=false;
 						foreach(DataTable dt in a_dataset.Tables)
 						{
-							foreach(DataRow dr in dt.Rows)
+							// Select() gives a copy of the rows: deleting an added row takes it out of dt.Rows.
+							foreach(DataRow dr in dt.Select())
 							{
 								dr.Delete();
 							}
