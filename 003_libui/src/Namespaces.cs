@@ -4,4 +4,6 @@ namespace lib.common {}
 namespace lib.shared {}
 namespace lib.rpt {}
 namespace lib.ui.config {}
+namespace lib.resource {}
+namespace lib.ui.valueobj {}
 namespace lib.ui.app {}

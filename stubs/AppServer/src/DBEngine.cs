@@ -205,7 +205,7 @@ namespace appserver
 		{
 			lock (data)
 			{
-				return controlDataSet(a_control_key, null, false);
+				return joinColumns(a_control_key, controlDataSet(a_control_key, null, false));
 			}
 		}
 
@@ -213,7 +213,7 @@ namespace appserver
 		{
 			lock (data)
 			{
-				return controlDataSet(a_control_key, a_row, true);
+				return joinColumns(a_control_key, controlDataSet(a_control_key, a_row, true));
 			}
 		}
 
