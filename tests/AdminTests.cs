@@ -36,53 +36,6 @@ namespace tests
 			UIViewLogin.login("HK", "ST01", "eng", "ADMIN", "admin123");
 		}
 
-		private static UIFunctionForm show(UIFunctionFormView a_view)
-		{
-			UIFunctionForm form=UIFunctionForm.createForm(a_view);
-			form.Show();
-			return form;
-		}
-
-		private static object field(object a_view, string a_name)
-		{
-			return a_view.GetType().GetField(a_name, BindingFlags.NonPublic|BindingFlags.Instance).GetValue(a_view);
-		}
-
-		/// <summary>
-		/// Runs a_action, answering each message box it shows with a_answer.
-		/// </summary>
-		private static void answer(DialogResult a_answer, ThreadStart a_action)
-		{
-			System.Windows.Forms.Timer timer=new System.Windows.Forms.Timer();
-			timer.Interval=100;
-			timer.Tick+=delegate
-			{
-				foreach (Form form in new ArrayList(Application.OpenForms))
-					if (form.Modal) form.DialogResult=a_answer;
-			};
-			timer.Start();
-			try
-			{
-				a_action();
-			}
-			finally
-			{
-				timer.Dispose();
-			}
-		}
-
-		private static void click(object a_view, string a_handler)
-		{
-			try
-			{
-				a_view.GetType().GetMethod(a_handler, BindingFlags.NonPublic|BindingFlags.Instance).Invoke(a_view, new object[]{a_view, EventArgs.Empty});
-			}
-			catch (TargetInvocationException e)
-			{
-				ExceptionDispatchInfo.Capture(e.InnerException).Throw();
-			}
-		}
-
 		private static ISecurityService security()
 		{
 			return (ISecurityService)ObjectRepository.getServerService(ServiceNames.SECURITY);
@@ -119,7 +72,7 @@ namespace tests
 
 		private static void tick(object a_view, string a_func_code)
 		{
-			foreach (UITreeNode node in ((UITreeView)field(a_view, "funcTree")).getAllChildTreeNodes())
+			foreach (UITreeNode node in ((UITreeView)Screens.field(a_view, "funcTree")).getAllChildTreeNodes())
 				if (node.id==a_func_code) node.Checked=true;
 		}
 
@@ -128,12 +81,12 @@ namespace tests
 		{
 			string code="T"+Guid.NewGuid().ToString("N").Substring(0, 8).ToUpper();
 			UIViewUser view=new UIViewUser();
-			using (show(view))
+			using (Screens.show(view))
 			{
 				UIDataSetControl control=view.DataSetControl;
 				control.displayMessageAfterSave=false;
-				TextBox pwd=(TextBox)field(view, "txtNewPwd");
-				TextBox again=(TextBox)field(view, "txtRetypePwd");
+				TextBox pwd=(TextBox)Screens.field(view, "txtNewPwd");
+				TextBox again=(TextBox)Screens.field(view, "txtRetypePwd");
 				// A key box that keeps the focus in this form is validated (and searched) again on
 				// every open, so the focus stays on a box that is no key.
 				pwd.Focus();
@@ -161,11 +114,11 @@ namespace tests
 				Assert.Equal("RPT.ReportViewer", ds.Tables["user_access"].Rows[0]["func_code"]);
 				Assert.Equal(1, ds.Tables["user_access"].Rows.Count);
 				Assert.Equal(new object[]{"VIP", "Key client"}, new object[]{ds.Tables["user_remark"].Rows[0]["name"], ds.Tables["user_remark"].Rows[0]["remark"]});
-				Assert.True(((CheckBox)field(view, "cbChangePwd")).Checked);
+				Assert.True(((CheckBox)Screens.field(view, "cbChangePwd")).Checked);
 				Assert.True(UIViewLogin.login("HK", "ST01", "eng", code, "abcdef12").forceChangePassword);
 				UIViewLogin.login("HK", "ST01", "eng", "ADMIN", "admin123");
 				control.displayMessageAfterDelete=false;
-				answer(DialogResult.Yes, delegate { control.deleteDataSet(); });
+				Screens.answer(DialogResult.Yes, delegate { control.deleteDataSet(); });
 			}
 			Assert.Null(fixture.host.data.table("users").Rows.Find(code));
 			Assert.Empty(fixture.host.data.table("usergroup_member").Select("user_code='"+code+"'"));
@@ -182,13 +135,13 @@ namespace tests
 				Assert.Equal("Error.UserLocked", refusal(delegate { UIViewLogin.login("HK", "ST01", "eng", code, "abcdef12"); }));
 				UIViewLogin.login("HK", "ST01", "eng", "ADMIN", "admin123");
 				UIViewUser view=new UIViewUser();
-				using (show(view))
+				using (Screens.show(view))
 				{
-					((Control)field(view, "txtNewPwd")).Focus();
+					((Control)Screens.field(view, "txtNewPwd")).Focus();
 					view.DataSetControl.searchByKeyFields(key("user_code", code));
-					Label status=(Label)field(view, "lblLoginStatus");
+					Label status=(Label)Screens.field(view, "lblLoginStatus");
 					Assert.Equal("Status : Locked after 3 failed logins", status.Text);
-					answer(DialogResult.Yes, delegate { click(view, "taskResetPwd_ActionPerformed"); });
+					Screens.answer(DialogResult.Yes, delegate { Screens.click(view, "taskResetPwd_ActionPerformed"); });
 					Assert.Equal("", status.Text);
 				}
 				Assert.Equal(code, UIViewLogin.login("HK", "ST01", "eng", code, "abcdef12").session.user);
@@ -205,12 +158,12 @@ namespace tests
 			string user=newUser();
 			string code="G"+Guid.NewGuid().ToString("N").Substring(0, 8).ToUpper();
 			UIViewUserGroup view=new UIViewUserGroup();
-			using (show(view))
+			using (Screens.show(view))
 			{
 				UIDataSetControl control=view.DataSetControl;
 				control.displayMessageAfterSave=false;
 				control.displayMessageAfterDelete=false;
-				((Control)field(view, "funcTree")).Focus();
+				((Control)Screens.field(view, "funcTree")).Focus();
 				DataSet ds=control.dataSet;
 				ds.Tables["usergroup"].Rows[0]["usergroup_code"]=code;
 				ds.Tables["usergroup"].Rows[0]["access_all"]="Y";
@@ -225,7 +178,7 @@ namespace tests
 				control.searchByKeyFields(key("usergroup_code", code));
 				Assert.Equal("User "+user, ds.Tables["usergroup_member"].Rows[0]["name"]);
 				Assert.Equal("TOOL.Clock", ds.Tables["usergroup_access"].Rows[0]["func_code"]);
-				answer(DialogResult.Yes, delegate { control.deleteDataSet(); });
+				Screens.answer(DialogResult.Yes, delegate { control.deleteDataSet(); });
 			}
 			Assert.Empty(fixture.host.data.table("usergroup_member").Select("usergroup_code='"+code+"'"));
 			Assert.Null(fixture.host.data.table("usergroup").Rows.Find(code));
@@ -239,7 +192,7 @@ namespace tests
 			UIViewPasswordPolicy view=new UIViewPasswordPolicy();
 			try
 			{
-				using (show(view))
+				using (Screens.show(view))
 				{
 					view.DataSetControl.displayMessageAfterSave=false;
 					DataRow row=view.DataSetControl.dataSet.Tables[0].Rows[0];
@@ -271,14 +224,14 @@ namespace tests
 			receiver.setFilter(new InboxMessageFilter("ADMIN", other));
 			UIViewLogin.login("HK", "ST01", "eng", "ADMIN", "admin123");
 			UIViewForceLogout view=new UIViewForceLogout();
-			using (show(view))
+			using (Screens.show(view))
 			{
-				DataTable sessions=(DataTable)field(view, "tableSession");
-				UIGrid grid=(UIGrid)field(view, "gridSess");
+				DataTable sessions=(DataTable)Screens.field(view, "tableSession");
+				UIGrid grid=(UIGrid)Screens.field(view, "gridSess");
 				grid.ClearSelection();
-				Assert.Equal("Error.NotFound", refusal(delegate { click(view, "btnLogout_Click"); }));
+				Assert.Equal("Error.NotFound", refusal(delegate { Screens.click(view, "btnLogout_Click"); }));
 				grid.SelectedItems.Add(sessions.Rows.IndexOf(sessions.Select("session_id='"+other+"'")[0]));
-				answer(DialogResult.Yes, delegate { click(view, "btnLogout_Click"); });
+				Screens.answer(DialogResult.Yes, delegate { Screens.click(view, "btnLogout_Click"); });
 				Assert.Empty(sessions.Select("session_id='"+other+"'"));
 				Assert.NotEmpty(sessions.Select("session_id='"+AppInfo.CurrentSecuritySession.session_id+"'"));
 			}

@@ -52,11 +52,6 @@ namespace tests
 			host.Dispose();
 		}
 
-		private static object field(object a_obj, string a_name)
-		{
-			return a_obj.GetType().GetField(a_name, BindingFlags.NonPublic|BindingFlags.Instance).GetValue(a_obj);
-		}
-
 		private static void click(object a_obj, string a_handler)
 		{
 			a_obj.GetType().GetMethod(a_handler, BindingFlags.NonPublic|BindingFlags.Instance).Invoke(a_obj, new object[]{null, EventArgs.Empty});
@@ -90,7 +85,7 @@ namespace tests
 			File.WriteAllText(Path.Combine(dir, "price_"+DateTime.Today.ToString("yyyyMMdd")+".csv"), a_lines);
 			fixture.host.data.table("ifc_upload").Rows.Find(1)["upload_files"]=filesXml(Path.Combine(dir, "price_{yyyyMMdd}.csv"));
 			UIViewInterfaceFile view=show(new UIViewInterfaceFile());
-			foreach (DataRow row in ((DataTable)field(view, "tableData")).Rows)
+			foreach (DataRow row in ((DataTable)Screens.field(view, "tableData")).Rows)
 				row["import"]=row["seq"].ToString()=="1"?"Y":"N";
 			click(view, "btnUpload_Click");
 			click(view, "btnProcess_Click");
@@ -103,9 +98,9 @@ namespace tests
 			UIViewInterfaceFile view=uploadAndProcess("0005.HK,20250602,62.5\n0700.HK,20250602,380\n");
 			Assert.Equal(new object[]{"Upload completed.", "Process completed."}, seen.ToArray());
 			Assert.Equal(380m, fixture.host.data.table("price").Rows.Find(new object[]{"0700.HK", new DateTime(2025, 6, 2)})["close_price"]);
-			DataRow status=((DataTable)field(view, "tableData")).Select("seq=1")[0];
+			DataRow status=((DataTable)Screens.field(view, "tableData")).Select("seq=1")[0];
 			Assert.False(status.IsNull("upload_time") || status.IsNull("process_time"));
-			DataTable log=(DataTable)field(view, "tableLog");
+			DataTable log=(DataTable)Screens.field(view, "tableLog");
 			Assert.Equal("Closing Prices: 2 record(s) processed, 0 with errors", log.Rows[log.Rows.Count-1]["remark"]);
 		}
 
@@ -115,7 +110,7 @@ namespace tests
 			uploadAndProcess("0005.HK,20250602,63\n0388.HK,20250602,abc\n");
 			Control result=null;
 			foreach (Control c in ((Form)seen[1]).Controls) if (c is UIViewInterfaceFileProcessResult) result=c;
-			DataTable rows=(DataTable)field(result, "tableResult");
+			DataTable rows=(DataTable)Screens.field(result, "tableResult");
 			Assert.Equal("Line 2: bad price 'abc'", rows.Rows[0]["error_msg"]);
 			Assert.Equal(1, rows.Rows.Count);
 			Assert.Equal(63m, fixture.host.data.table("price").Rows.Find(new object[]{"0005.HK", new DateTime(2025, 6, 2)})["close_price"]);
@@ -128,11 +123,11 @@ namespace tests
 			File.WriteAllText(file, "C101\tWong Ka Ho\tHKD\nC102\tCheung Mei\tJPY\n");
 			UIViewInterfaceFileUploadProcess view=show(new UIViewInterfaceFileUploadProcess());
 			view.setUploadInfo(lib.info.ClientInfo.CurrentDBEngine.retrieveTable("UIViewInterfaceFileUpload.GetStatus", null).Select("seq=2")[0]);
-			((TextBox)field(view, "txtFile")).Text=file;
+			((TextBox)Screens.field(view, "txtFile")).Text=file;
 			click(view, "btnUpload_Click");
 			click(view, "btnProcess_Click");
 			Assert.Equal("clients.txt : 2 record(s) uploaded.", seen[0]);
-			DataTable errors=(DataTable)field(view, "tableError");
+			DataTable errors=(DataTable)Screens.field(view, "tableError");
 			Assert.Equal("Line 2: unknown currency 'JPY'", errors.Rows[0]["error_msg"]);
 			Assert.True(errors.Rows[1].HasErrors);
 			Assert.Null(fixture.host.data.table("client").Rows.Find("C101"));
@@ -143,7 +138,7 @@ namespace tests
 		{
 			fixture.host.data.table("ifc_export").Rows.Find(3)["download_files"]=filesXml(Path.Combine(dir, "mkt_{yyyyMMdd}.txt"));
 			UIViewInterfaceFile view=show(new UIViewInterfaceFile());
-			((lib.ui.control.UIDateTimePicker)field(view, "dateTradeDate")).Value=new DateTime(2025, 6, 2);
+			((lib.ui.control.UIDateTimePicker)Screens.field(view, "dateTradeDate")).Value=new DateTime(2025, 6, 2);
 			click(view, "btnExport_Click");
 			string[] lines=File.ReadAllLines(Path.Combine(dir, "mkt_20250602.txt"));
 			Assert.Equal(2, lines.Length);

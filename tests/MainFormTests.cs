@@ -43,24 +43,9 @@ namespace tests
 			return form;
 		}
 
-		// runs a_action, giving each dialog it opens the answer a_answer
-		private static void answering(DialogResult a_answer, ThreadStart a_action)
-		{
-			System.Windows.Forms.Timer timer=new System.Windows.Forms.Timer();
-			timer.Interval=100;
-			timer.Tick+=delegate
-			{
-				foreach (Form form in new ArrayList(Application.OpenForms))
-					if (form.Modal) form.DialogResult=a_answer;
-			};
-			timer.Start();
-			try { a_action(); }
-			finally { timer.Dispose(); }
-		}
-
 		private static void close(UIMainForm a_form)
 		{
-			answering(DialogResult.Yes, delegate { a_form.Close(); });
+			Screens.answer(DialogResult.Yes, delegate { a_form.Close(); });
 		}
 
 		private static void menu(UIMainForm a_form, string a_func_code)
@@ -105,14 +90,14 @@ namespace tests
 				form.startFunction("SYS.ChangePassword");
 				Form window=form.MdiChildren[0];
 				window.Location=new Point(40, 30);
-				answering(DialogResult.Yes, delegate { menu(form, "SYS.SaveSetting"); });
+				Screens.answer(DialogResult.Yes, delegate { menu(form, "SYS.SaveSetting"); });
 				Assert.Equal(2, settingRows());
 				window.Dispose();
-				answering(DialogResult.Yes, delegate { menu(form, "SYS.LoadSetting"); });
+				Screens.answer(DialogResult.Yes, delegate { menu(form, "SYS.LoadSetting"); });
 				Assert.Empty(form.MdiChildren);
 				form.currentDeskTop=2;
 				Assert.Equal(new Point(40, 30), form.MdiChildren[0].Location);
-				answering(DialogResult.Yes, delegate { menu(form, "SYS.ClearSetting"); });
+				Screens.answer(DialogResult.Yes, delegate { menu(form, "SYS.ClearSetting"); });
 				Assert.Equal(0, settingRows());
 			}
 			finally
@@ -167,7 +152,7 @@ namespace tests
 			msg.messageType="AlertLogout";
 			msg.alertMessage="Bye";
 			msg.sessionId=session;
-			answering(DialogResult.OK, delegate
+			Screens.answer(DialogResult.OK, delegate
 			{
 				Thread.Sleep(300);
 				((IBroadcastCentre)ObjectRepository.getServerService(ServiceNames.BROADCAST)).sendMsg(msg);

@@ -34,43 +34,12 @@ namespace tests
 			ClientInfo.initSetupSetting();
 		}
 
-		private static UIFunctionForm show(UIFunctionFormView a_view)
-		{
-			UIFunctionForm form=UIFunctionForm.createForm(a_view);
-			form.Show();
-			return form;
-		}
-
-		private static object field(object a_view, string a_name)
-		{
-			return a_view.GetType().GetField(a_name, BindingFlags.NonPublic|BindingFlags.Instance).GetValue(a_view);
-		}
-
 		/// <summary>
 		/// Clicks a_handler of the screen, answering each message box it shows with a_answer.
 		/// </summary>
 		private static void click(object a_view, string a_handler, DialogResult a_answer)
 		{
-			System.Windows.Forms.Timer timer=new System.Windows.Forms.Timer();
-			timer.Interval=100;
-			timer.Tick+=delegate
-			{
-				foreach (Form form in new System.Collections.ArrayList(Application.OpenForms))
-					if (form.Modal) form.DialogResult=a_answer;
-			};
-			timer.Start();
-			try
-			{
-				a_view.GetType().GetMethod(a_handler, BindingFlags.NonPublic|BindingFlags.Instance).Invoke(a_view, new object[]{a_view, EventArgs.Empty});
-			}
-			catch (TargetInvocationException e)
-			{
-				ExceptionDispatchInfo.Capture(e.InnerException).Throw();
-			}
-			finally
-			{
-				timer.Dispose();
-			}
+			Screens.answer(a_answer, delegate { Screens.click(a_view, a_handler); });
 		}
 
 		private static string[] files(string a_dir)
@@ -84,7 +53,7 @@ namespace tests
 			string dir=Path.Combine(Path.GetTempPath(), "mts-backup");
 			int before=files(dir).Length;
 			UIViewSystemBackup view=new UIViewSystemBackup();
-			using (show(view))
+			using (Screens.show(view))
 			{
 				click(view, "btnBackup_Click", DialogResult.No);
 				Assert.Equal(before, files(dir).Length);
@@ -135,7 +104,7 @@ namespace tests
 			ClientInfo.CurrentDBEngine=new DBEngineCache((IDBEngine)server.GetTransparentProxy());
 			try
 			{
-				using (UIFunctionForm form=show(new UIViewClock()))
+				using (UIFunctionForm form=Screens.show(new UIViewClock()))
 				{
 					string first=form.Text;
 					Assert.True(secondsApart(first, DateTime.Now.AddHours(5))<2, first);
@@ -162,10 +131,10 @@ namespace tests
 		public void dialRunsItsActionWithTheNumberAndCancelCloses()
 		{
 			UIViewDial view=new UIViewDial();
-			UIFunctionForm form=show(view);
+			UIFunctionForm form=Screens.show(view);
 			view.setDialTo("21234567");
 			string dialed=null;
-			((UITaskAction)field(view, "tbDial")).ActionPerformed+=delegate { dialed=((TextBox)field(view, "txtDial")).Text; };
+			((UITaskAction)Screens.field(view, "tbDial")).ActionPerformed+=delegate { dialed=((TextBox)Screens.field(view, "txtDial")).Text; };
 			click(view, "btnDial_Click", DialogResult.OK);
 			Assert.Equal("21234567", dialed);
 			click(view, "btnCancel_Click", DialogResult.OK);
@@ -184,10 +153,10 @@ namespace tests
 				fixture.host.data.table("system_setting").Rows[0]["fax_server"]="127.0.0.1:"+(AppInfo.PortRemoting+2);
 			ClientInfo.resetSystemSetting();
 			UIViewFax view=new UIViewFax();
-			show(view);
+			Screens.show(view);
 			view.setToFax("21234567=Alice;29876543=Bob");
 			view.setAttachment(a_attachments);
-			((RadioButton)field(view, a_route)).Checked=true;
+			((RadioButton)Screens.field(view, a_route)).Checked=true;
 			return view;
 		}
 
