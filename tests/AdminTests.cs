@@ -87,9 +87,6 @@ namespace tests
 				control.displayMessageAfterSave=false;
 				TextBox pwd=(TextBox)Screens.field(view, "txtNewPwd");
 				TextBox again=(TextBox)Screens.field(view, "txtRetypePwd");
-				// A key box that keeps the focus in this form is validated (and searched) again on
-				// every open, so the focus stays on a box that is no key.
-				pwd.Focus();
 				DataSet ds=control.dataSet;
 				ds.Tables["users"].Rows[0]["user_code"]=code;
 				DataRow member=ds.Tables["usergroup_member"].NewRow();
@@ -107,7 +104,6 @@ namespace tests
 				Assert.Equal("Error.PasswordLength", refusal(delegate { control.saveDataSet(); }));
 				again.Text=pwd.Text="abcdef12";
 				control.saveDataSet();
-				pwd.Focus();
 				control.searchByKeyFields(key("user_code", code));
 				Assert.Equal("A", ds.Tables["users"].Rows[0]["user_status"]);
 				Assert.Equal("Dealers", ds.Tables["usergroup_member"].Rows[0]["name"]);
@@ -125,6 +121,25 @@ namespace tests
 		}
 
 		[Fact]
+		public void userOpenedWhileItsCodeBoxHasTheFocusLoadsOnceAndATypedCodeStillOpens()
+		{
+			UIViewUser view=new UIViewUser();
+			using (Screens.show(view))
+			{
+				UIDataSetControl control=view.DataSetControl;
+				TextBox code=(TextBox)Screens.field(view, "txtCode");
+				code.Focus();
+				control.searchByKeyFields(key("user_code", "TRADER"));
+				Assert.Equal("Trader", control.dataSet.Tables["users"].Rows[0]["name"]);
+				control.clearDataSet();
+				code.Focus();
+				code.Text="ADMIN";
+				((Control)Screens.field(view, "txtNewPwd")).Focus();
+				Assert.Equal("Administrator", control.dataSet.Tables["users"].Rows[0]["name"]);
+			}
+		}
+
+		[Fact]
 		public void wrongPasswordsUpToMaxFailuresLockTheUserUntilUsersResetsIt()
 		{
 			string code=newUser();
@@ -137,7 +152,6 @@ namespace tests
 				UIViewUser view=new UIViewUser();
 				using (Screens.show(view))
 				{
-					((Control)Screens.field(view, "txtNewPwd")).Focus();
 					view.DataSetControl.searchByKeyFields(key("user_code", code));
 					Label status=(Label)Screens.field(view, "lblLoginStatus");
 					Assert.Equal("Status : Locked after 3 failed logins", status.Text);

@@ -48,6 +48,11 @@ namespace tests
 				OnEditingCell(e);
 				return !e.Cancel;
 			}
+
+			public void key(Keys a_key)
+			{
+				OnKeyDown(new KeyEventArgs(a_key));
+			}
 		}
 
 		/// <summary>
@@ -143,6 +148,35 @@ namespace tests
 			{
 				Assert.False(grid.mayEdit(0, "user_code"));
 				Assert.True(grid.mayEdit(1, "user_code"));
+			}
+			finally
+			{
+				form.Dispose();
+			}
+		}
+
+		[Fact]
+		public void gridShowsNoBlankRowOnceANewRecordIsTakenAndDeleteDropsAHalfEnteredOne()
+		{
+			TestGrid grid=new TestGrid();
+			DataTable t=users();
+			grid.DataSource=t;
+			Form form=show(grid);
+			try
+			{
+				grid.initializeUI();
+				grid.key(Keys.Down);
+				grid.SetValue("user_code", "NEW");
+				grid.CurrentCell=grid.Rows[0].Cells[0];
+				Assert.Equal(new object[]{2, 2}, new object[]{t.Rows.Count, grid.RowCount});
+				grid.CurrentCell=grid.Rows[1].Cells[0];
+				grid.key(Keys.Down);
+				grid.SetValue("user_code", "HALF");
+				Screens.answer(DialogResult.Yes, delegate { grid.key(Keys.Delete); });
+				Assert.Equal(new object[]{2, 2}, new object[]{t.Rows.Count, grid.RowCount});
+				grid.CurrentCell=grid.Rows[0].Cells[0];
+				Screens.answer(DialogResult.Yes, delegate { grid.key(Keys.Delete); });
+				Assert.Equal(DataRowState.Deleted, t.Rows[0].RowState);
 			}
 			finally
 			{

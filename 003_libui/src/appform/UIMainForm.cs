@@ -20,6 +20,9 @@ namespace lib.ui.appform {
         public static UIMainForm activeMainForm = null;
         private int p_desktop = 1;
         private MdiClient[] virtualDesktopForm = null;
+        // Holds the desktops not shown: Mono's MDI code needs a form above a desktop whose windows
+        // change their caption.
+        private Form hiddenDesktops = new Form();
         //for that function load with function_id & UIfunctionForm
         private IDictionary functions = new Hashtable();
         private IDictionary singleFunctions = new Hashtable();
@@ -568,6 +571,7 @@ namespace lib.ui.appform {
                 // MdiClient that has no parent and fails.
                 oldClient.Visible = false;
                 this.Controls.Remove(oldClient);
+                hiddenDesktops.Controls.Add(oldClient);
                 this.Controls.Add(currentDesktopForm);
                 UILib.setMdiClient(this, currentDesktopForm);
                 currentDesktopForm.Visible = true;

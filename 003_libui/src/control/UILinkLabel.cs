@@ -59,8 +59,15 @@ namespace lib.ui.control
 
 		protected override void OnClick(EventArgs e)
 		{
-			base.OnClick(e);
-			OnLinkClicked(new LinkLabelLinkClickedEventArgs(new LinkLabel.Link()));
+			try
+			{
+				base.OnClick(e);
+				OnLinkClicked(new LinkLabelLinkClickedEventArgs(new LinkLabel.Link()));
+			}
+			catch (Exception ex)
+			{
+				ClientLib.errHandle(this, ex);
+			}
 		}
 	}
 }

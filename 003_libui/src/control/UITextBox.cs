@@ -77,11 +77,13 @@ namespace lib.ui.control
 				showNull(false);
 				Text=text;
 				showNull(text.Length==0 && !Focused);
+				oldValue=Value;
 			}
 		}
 
 		/// <summary>
-		/// Whether the value differs from the one it had when the box was entered.
+		/// Whether the value differs from the one it had when the box was entered or was last set
+		/// through Value (by the program or its binding), so only a typed change counts.
 		/// </summary>
 		public bool isValueModified()
 		{

@@ -402,9 +402,23 @@ namespace Janus.Windows.GridEX
 			CurrencyManager manager = rowManager();
 			if (manager != null)
 			{
-				manager.EndCurrentEdit();
+				endCurrentEdit(manager);
 			}
 
+		}
+
+		/// <summary>
+		/// Has the bound list take the current row's edit. When that row is a new record, Mono's
+		/// grid adds a second row for it, a blank row below the last that is in no list; it is
+		/// dropped.
+		/// </summary>
+		private void endCurrentEdit(CurrencyManager a_manager)
+		{
+			a_manager.EndCurrentEdit();
+			while (Rows.Count > a_manager.Count)
+			{
+				Rows.RemoveAt(Rows.Count - 1);
+			}
 		}
 
 		/// <summary>
@@ -509,7 +523,7 @@ namespace Janus.Windows.GridEX
 				{
 					try
 					{
-						rowManager().EndCurrentEdit();
+						endCurrentEdit(rowManager());
 					}
 					catch (Exception ex)
 					{
@@ -531,7 +545,7 @@ namespace Janus.Windows.GridEX
 			{
 				try
 				{
-					rowManager().EndCurrentEdit();
+					endCurrentEdit(rowManager());
 					newRow = null;
 				}
 				catch (Exception ex)
