@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.ComponentModel;
 using System.Data;
 using System.Reflection;
 using System.Runtime.ExceptionServices;
@@ -211,6 +212,9 @@ namespace tests
 					view.DataSetControl.displayMessageAfterSave=false;
 					DataRow row=view.DataSetControl.dataSet.Tables[0].Rows[0];
 					Assert.Equal("Default", row["name"]);
+					// the box the open focused is left, and validated, as Save leaves it
+					typeof(Control).GetMethod("OnValidating", BindingFlags.NonPublic|BindingFlags.Instance).Invoke(Screens.field(view, "uiNumericTextBox1"), new object[]{new CancelEventArgs()});
+					Assert.Equal("Error.NoChanges", refusal(delegate { view.DataSetControl.saveDataSet(); }));
 					row["min_pwd_length"]=8;
 					row["pwd_history_size"]=2;
 					view.DataSetControl.saveDataSet();

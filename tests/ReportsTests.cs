@@ -122,6 +122,12 @@ namespace tests
 			UIViewReportJobRunner next=new UIViewReportJobRunner();
 			next.initializeUI();
 			Assert.Equal(dir, next.Controls.Find("txtDir", true)[0].Text);
+			string fresh=Path.Combine(dir, "new");
+			runner.Controls.Find("txtDir", true)[0].Text=fresh;
+			foreach (DataRow job in jobs.Rows) job["export_report"]="N";
+			typeof(UIViewReportJobRunner).GetMethod("btnReport_Click", BindingFlags.Instance|BindingFlags.NonPublic).Invoke(runner, new object[]{null, EventArgs.Empty});
+			Assert.Equal(2, Directory.GetFiles(Path.Combine(dir, "printer")).Length);
+			Assert.Single(Directory.GetFiles(Path.Combine(fresh, day), "ReportJob_*.log"));
 		}
 
 		[Fact]

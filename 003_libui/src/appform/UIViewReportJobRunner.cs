@@ -414,8 +414,8 @@ namespace lib.ui.appform {
 							fileNamePart = TemplateConvertor.convertTemplate(fileNamePart, tplParam);
 						}
 						string fileFormat = dr["export_file_format"].ToString();
-						// The folder is created only when a job exports, and the call does nothing
-						// if it already exists.
+						// The call does nothing if the folder already exists; it is made again
+						// before the log is written, for a run in which no job exports.
 						Directory.CreateDirectory(targetDir);
 						UIViewReportPreview.exportReport(reportParam, String.Concat(targetDir, "/", fileNamePart, ".", fileFormat), fileFormat);
 						addLog(String.Concat(logHead, "report exported to ", fileNamePart, ".", fileFormat));
@@ -438,6 +438,7 @@ namespace lib.ui.appform {
 			addLog(String.Concat(jobSuccess, " report(s) generated, ", jobFailure, " report(s) failed due to errors"));
 
 			// save log, using server Date Time
+			Directory.CreateDirectory(targetDir);
 			Library.writeTextFile(targetDir + "/ReportJob_" + ClientLib.getServerSysDateTime().ToString("yyyyMMdd_HHmmss") + ".log", txtLog.Text);
 		}
 

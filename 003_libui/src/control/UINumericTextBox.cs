@@ -48,6 +48,21 @@ namespace lib.ui.control
 			ClientLib.bindControlDataSource(this, "Value", bindingDataSource, bindingDataMember);
 		}
 
+		/// <summary>
+		/// Validating is where the binding writes the number back into the row; a number the row
+		/// already holds is not written, as a DataRow takes even the same value as a change.
+		/// </summary>
+		protected override void OnValidating(CancelEventArgs e)
+		{
+			Binding binding=DataBindings["Value"];
+			object held=binding==null || binding.BindingManagerBase.Position<0 ? null
+				: ((DataRowView) binding.BindingManagerBase.Current)[binding.BindingMemberInfo.BindingField];
+			bool same=held!=null && (held is DBNull ? Value is DBNull : !(Value is DBNull) && Convert.ToDecimal(held)==(decimal) Value);
+			if (same) binding.DataSourceUpdateMode=DataSourceUpdateMode.Never;
+			base.OnValidating(e);
+			if (same) binding.DataSourceUpdateMode=DataSourceUpdateMode.OnValidation;
+		}
+
 		protected override void OnKeyPress(KeyPressEventArgs e)
 		{
 			char key=Char.ToUpper(e.KeyChar);
