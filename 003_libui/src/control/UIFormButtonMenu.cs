@@ -96,6 +96,8 @@ namespace lib.ui.control {
 				Left += b.Width;
 				b.Top = SystemInformation.FrameBorderSize.Height;
 			}
+			// The overlay takes the buttons' size; left at its designed 10x10 it clipped them.
+			ClientSize = new Size(Left, SystemInformation.FrameBorderSize.Height + SystemInformation.CaptionButtonSize.Height);
 		}
 		//Default Button setup
 		static void ButtonSetup(UIFormButton button) {
