@@ -315,6 +315,8 @@ namespace lib.ui.appform {
 			string dir = txtDir.Text;
 			string targetDir = String.Concat(dir, "/", suffix);
 			addLog(String.Concat("report export directory = ", targetDir));
+			// Made once here: the exports and the run's log go into it, even when no job exports.
+			Directory.CreateDirectory(targetDir);
 			foreach(DataRow dr in tableJobs.Rows) {
 				string jobCode = dr["job_item_code"].ToString();
 				string reportName = dr["report_name"].ToString();
@@ -414,9 +416,6 @@ namespace lib.ui.appform {
 							fileNamePart = TemplateConvertor.convertTemplate(fileNamePart, tplParam);
 						}
 						string fileFormat = dr["export_file_format"].ToString();
-						// The call does nothing if the folder already exists; it is made again
-						// before the log is written, for a run in which no job exports.
-						Directory.CreateDirectory(targetDir);
 						UIViewReportPreview.exportReport(reportParam, String.Concat(targetDir, "/", fileNamePart, ".", fileFormat), fileFormat);
 						addLog(String.Concat(logHead, "report exported to ", fileNamePart, ".", fileFormat));
 					}
@@ -438,7 +437,6 @@ namespace lib.ui.appform {
 			addLog(String.Concat(jobSuccess, " report(s) generated, ", jobFailure, " report(s) failed due to errors"));
 
 			// save log, using server Date Time
-			Directory.CreateDirectory(targetDir);
 			Library.writeTextFile(targetDir + "/ReportJob_" + ClientLib.getServerSysDateTime().ToString("yyyyMMdd_HHmmss") + ".log", txtLog.Text);
 		}
 
