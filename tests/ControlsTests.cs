@@ -171,6 +171,12 @@ namespace tests
 				Assert.Equal(new object[]{2, 2}, new object[]{t.Rows.Count, grid.RowCount});
 				grid.CurrentCell=grid.Rows[1].Cells[0];
 				grid.key(Keys.Down);
+				grid.BeginEdit(false);
+				grid.EndEdit();
+				grid.CurrentCell=grid.Rows[0].Cells[0];
+				Assert.Equal(new object[]{2, 2}, new object[]{t.Rows.Count, grid.RowCount});
+				grid.CurrentCell=grid.Rows[1].Cells[0];
+				grid.key(Keys.Down);
 				grid.SetValue("user_code", "HALF");
 				Screens.answer(DialogResult.Yes, delegate { grid.key(Keys.Delete); });
 				Assert.Equal(new object[]{2, 2}, new object[]{t.Rows.Count, grid.RowCount});

@@ -86,8 +86,10 @@ namespace tests
 			UIMainForm form=mainForm(false);
 			try
 			{
+				form.Text="ADMIN - MTS";
 				form.currentDeskTop=2;
 				form.startFunction("SYS.ChangePassword");
+				Assert.Equal("ADMIN - MTS", form.Text);
 				Form window=form.MdiChildren[0];
 				window.Location=new Point(40, 30);
 				Screens.answer(DialogResult.Yes, delegate { menu(form, "SYS.SaveSetting"); });

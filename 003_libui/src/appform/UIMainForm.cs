@@ -574,6 +574,9 @@ namespace lib.ui.appform {
                 hiddenDesktops.Controls.Add(oldClient);
                 this.Controls.Add(currentDesktopForm);
                 UILib.setMdiClient(this, currentDesktopForm);
+                // Mono's MdiClient keeps its own copy of the form's caption, taken when the
+                // caption changes, and writes it back when a window in it opens.
+                OnTextChanged(EventArgs.Empty);
                 currentDesktopForm.Visible = true;
             }
         }

@@ -773,7 +773,8 @@ namespace Janus.Windows.GridEX
 		protected override void OnCellValueChanged(DataGridViewCellEventArgs e)
 		{
 			base.OnCellValueChanged(e);
-			if (e.RowIndex >= 0 && isNewRow(e.RowIndex))
+			// Mono writes "" into a cell whose editor closes with nothing typed: that is no edit.
+			if (e.RowIndex >= 0 && isNewRow(e.RowIndex) && Convert.ToString(Rows[e.RowIndex].Cells[e.ColumnIndex].Value) != "")
 			{
 				newRowEdited = true;
 			}
