@@ -57,7 +57,7 @@ namespace lib.ui.control
 			Binding binding=DataBindings["Value"];
 			object held=binding==null || binding.BindingManagerBase.Position<0 ? null
 				: ((DataRowView) binding.BindingManagerBase.Current)[binding.BindingMemberInfo.BindingField];
-			bool same=held!=null && (held is DBNull ? Value is DBNull : !(Value is DBNull) && Convert.ToDecimal(held)==(decimal) Value);
+			bool same=held!=null && object.Equals(held is DBNull ? held : Convert.ToDecimal(held), Value);
 			if (same) binding.DataSourceUpdateMode=DataSourceUpdateMode.Never;
 			base.OnValidating(e);
 			if (same) binding.DataSourceUpdateMode=DataSourceUpdateMode.OnValidation;
