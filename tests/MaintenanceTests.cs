@@ -26,6 +26,7 @@ namespace tests
 			fixture=a_fixture;
 			UIViewLogin.login("HK", "ST01", "eng", "ADMIN", "admin123");
 			ClientInfo.initSetupSetting();
+			ClientInfo.CurrentIconLibrary=new mts.icons.MTSIconLib();
 		}
 
 		private static UIDataSetControl control(string a_key, UIDataSetControlEditStyle a_style, string a_code_table_type)
@@ -123,6 +124,33 @@ namespace tests
 			c.deleteDataSet();
 			Assert.Empty(serverRows("code_table", "code_table_type='DEL'"));
 			Assert.NotEmpty(serverRows("audit_trail", "control_key='CODE_TABLE' and action='D' and key_value='DEL,X1'"));
+		}
+
+		[Fact]
+		public void theSaveKeySavesATypedNewRowStillCurrentAndACellWhoseEditorIsOpenAndEscapeGivesTheKeysBackToTheGrid()
+		{
+			fixture.host.data.table("code_table").Rows.Add("KEY", "K1", "One");
+			UIViewCodeTables view=new UIViewCodeTables("KEY");
+			using (Screens.show(view))
+			{
+				view.DataSetControl.displayMessageAfterSave=false;
+				UIGrid grid=(UIGrid)Screens.field(view, "gridData");
+				grid.Focus();
+				Screens.press(grid, Keys.Down);
+				grid.SetValue("code_table_key", "K2");
+				grid.SetValue("description", "Two");
+				Screens.answer(DialogResult.OK, delegate { Screens.press(grid, Keys.F2); });
+				Assert.NotEmpty(serverRows("code_table", "code_table_type='KEY' and code_table_key='K2' and description='Two'"));
+				grid.CurrentCell=grid.Rows[0].Cells["description"];
+				grid.BeginEdit(true);
+				grid.EditingControl.Text="One Ltd";
+				Screens.answer(DialogResult.OK, delegate { Screens.press(grid.EditingControl, Keys.F2); });
+				Assert.NotEmpty(serverRows("code_table", "code_table_type='KEY' and code_table_key='K1' and description='One Ltd'"));
+				grid.CurrentCell=grid.Rows[0].Cells["description"];
+				grid.BeginEdit(true);
+				Screens.press(grid.EditingControl, Keys.Escape);
+				Assert.True(grid.Focused);
+			}
 		}
 
 		[Fact]

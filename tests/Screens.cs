@@ -43,6 +43,17 @@ namespace tests
 		}
 
 		/// <summary>
+		/// Presses a_key in a_focused as the message loop hands it on: to the key processing of the
+		/// control and its parents first, then to the control, whose parents preview it.
+		/// </summary>
+		internal static void press(Control a_focused, Keys a_key)
+		{
+			Message m=Message.Create(a_focused.Handle, 0x100, (IntPtr)a_key, IntPtr.Zero);
+			if (a_focused.PreProcessControlMessage(ref m)!=PreProcessControlState.MessageProcessed)
+				typeof(Control).GetMethod("WndProc", BindingFlags.NonPublic|BindingFlags.Instance).Invoke(a_focused, new object[]{m});
+		}
+
+		/// <summary>
 		/// Runs a_action, answering each message box it shows with a_answer.
 		/// </summary>
 		internal static void answer(DialogResult a_answer, ThreadStart a_action)

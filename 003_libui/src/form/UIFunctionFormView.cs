@@ -389,16 +389,20 @@ namespace lib.ui.form
         /// </summary>
         public bool validateActiveControl()
         {
-            // The dummy must be visible before it can take focus. If validation cancels the focus
-            // change, Focus returns false and the action is not run. Focus is then returned to the
-            // original control, and the dummy is hidden again.
+            // The dummy must be visible before it can take focus. It is made the view's active
+            // control, which leaves and validates the control that was (Mono's Focus on a container
+            // control such as the dummy does neither). If validation cancels the change, the dummy
+            // is not active and the action is not run. Focus is then returned to the original
+            // control, and the dummy is hidden again.
             Control activeControl = this.ActiveControl;
 
             if (activeControl != null)
             {
                 this.dummyView.Visible = true;
 
-                bool result = this.dummyView.Focus();
+                this.ActiveControl = this.dummyView;
+
+                bool result = this.ActiveControl == this.dummyView;
 
                 activeControl.Focus();
 

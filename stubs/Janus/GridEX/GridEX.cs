@@ -5,6 +5,7 @@ using System.Collections;
 using System.ComponentModel;
 using System.Data;
 using System.Drawing;
+using System.Reflection;
 using System.Windows.Forms;
 
 namespace Janus.Windows.GridEX
@@ -21,6 +22,7 @@ namespace Janus.Windows.GridEX
 	public class GridEX : GridEXBase
 	{
 		const int BUTTON_WIDTH = 18;
+		const int WM_KEYDOWN = 0x100;
 
 		GridEXTable rootTable;
 		GridEXLayout designTimeLayout;
@@ -699,6 +701,22 @@ namespace Janus.Windows.GridEX
 			}
 		}
 
+		/// <summary>
+		/// An edit that a click on the current cell begins has the caret at the end of the text, so
+		/// that what is typed is added to it; Mono's grid selects the text, so typing replaced it.
+		/// </summary>
+		public override bool BeginEdit(bool selectAll)
+		{
+			bool clicked = MouseButtons != MouseButtons.None;
+			bool begun = base.BeginEdit(selectAll && ! clicked);
+			TextBox box = EditingControl as TextBox;
+			if (begun && clicked && box != null)
+			{
+				box.SelectionStart = box.TextLength;
+			}
+			return begun;
+		}
+
 		protected override void OnCellBeginEdit(DataGridViewCellCancelEventArgs e)
 		{
 			EditingCellEventArgs args = new EditingCellEventArgs(column(e.ColumnIndex));
@@ -935,6 +953,38 @@ namespace Janus.Windows.GridEX
 			{
 				CurrentCell = current;
 			}
+		}
+
+		/// <summary>
+		/// A key that the open cell editor takes is offered to the controls around the grid first, so
+		/// that the form's key preview (a screen's keys) sees it; Mono's grid keeps it from them.
+		/// </summary>
+		protected override bool ProcessKeyPreview(ref Message m)
+		{
+			IDataGridViewEditingControl editor = EditingControl as IDataGridViewEditingControl;
+			if (m.Msg == WM_KEYDOWN && editor != null && Parent != null && editor.EditingControlWantsInputKey((Keys) m.WParam.ToInt32() | ModifierKeys, false))
+			{
+				object[] args = { m };
+				bool taken = (bool) typeof(Control).GetMethod("ProcessKeyPreview", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Parent, args);
+				m = (Message) args[0];
+				return taken;
+			}
+			return base.ProcessKeyPreview(ref m);
+		}
+
+		/// <summary>
+		/// Escape in a cell's editor gives the old value back and the keyboard focus to the grid, which
+		/// Mono's grid leaves on the editor it removes.
+		/// </summary>
+		protected override bool ProcessDataGridViewKey(KeyEventArgs e)
+		{
+			bool editing = IsCurrentCellInEditMode;
+			bool taken = base.ProcessDataGridViewKey(e);
+			if (editing && e.KeyCode == Keys.Escape && ! IsCurrentCellInEditMode)
+			{
+				Focus();
+			}
+			return taken;
 		}
 
 		protected override void OnKeyPress(KeyPressEventArgs e)
