@@ -127,7 +127,7 @@ namespace tests
 		}
 
 		[Fact]
-		public void theSaveKeySavesATypedNewRowStillCurrentAndACellWhoseEditorIsOpenAndEscapeGivesTheKeysBackToTheGrid()
+		public void theSaveKeySavesATypedNewRowStillCurrentAndACellWhoseEditorIsOpenAndTheKeysStayInTheGrid()
 		{
 			fixture.host.data.table("code_table").Rows.Add("KEY", "K1", "One");
 			UIViewCodeTables view=new UIViewCodeTables("KEY");
@@ -146,6 +146,7 @@ namespace tests
 				grid.EditingControl.Text="One Ltd";
 				Screens.answer(DialogResult.OK, delegate { Screens.press(grid.EditingControl, Keys.F2); });
 				Assert.NotEmpty(serverRows("code_table", "code_table_type='KEY' and code_table_key='K1' and description='One Ltd'"));
+				Assert.True(grid.Focused);
 				grid.CurrentCell=grid.Rows[0].Cells["description"];
 				grid.BeginEdit(true);
 				Screens.press(grid.EditingControl, Keys.Escape);

@@ -393,18 +393,24 @@ namespace lib.ui.form
             // control, which leaves and validates the control that was (Mono's Focus on a container
             // control such as the dummy does neither). If validation cancels the change, the dummy
             // is not active and the action is not run. Focus is then returned to the original
-            // control, and the dummy is hidden again.
+            // control, or, when that is gone (the cell editor a grid removes when it is left), to
+            // the control that held it, and the dummy is hidden again.
             Control activeControl = this.ActiveControl;
 
             if (activeControl != null)
             {
+                Control activeParent = activeControl.Parent;
+
                 this.dummyView.Visible = true;
 
                 this.ActiveControl = this.dummyView;
 
                 bool result = this.ActiveControl == this.dummyView;
 
-                activeControl.Focus();
+                if (!activeControl.Focus() && activeParent != null)
+                {
+                    activeParent.Focus();
+                }
 
                 this.dummyView.Visible = false;
 
