@@ -5,6 +5,7 @@ using System.Reflection;
 using System.Windows.Forms;
 
 using Janus.Windows.GridEX;
+using lib.exception;
 using lib.info;
 using lib.ui.appform;
 using lib.ui.control;
@@ -121,6 +122,7 @@ namespace tests
 				answering(delegate(UIViewLookup a_view) { offered=true; a_view.gridLookup.CurrentCell=a_view.gridLookup.Rows[1].Cells[0]; }, delegate
 				{
 					Assert.True(grid.update("name", "zzz").Cancel);
+					Assert.Equal("TRADER", grid.getSelectedGridRow()["user_code"]);
 					Assert.False(offered);
 					Assert.Equal("Administrator", grid.update("name", "adm").Value);
 					Assert.Equal("ADMIN", grid.getSelectedGridRow()["user_code"]);
@@ -294,6 +296,43 @@ namespace tests
 			finally
 			{
 				form.Dispose();
+			}
+		}
+
+		[Fact]
+		public void detailInputRefusesAKeyThatAnotherRowHolds()
+		{
+			UIDetailInputView view=new UIDetailInputView();
+			DataTable t=new DataTable("t");
+			t.Columns.Add("code");
+			t.Columns.Add("line_no");
+			t.Rows.Add("A", "1");
+			view.dataSource=t;
+			view.keyFields="code, line_no";
+			view.initializeUI();
+			DataRow row=t.NewRow();
+			row["code"]="A";
+			row["line_no"]="1";
+			Assert.Equal("Error.ValueAlreadyExists", Assert.Throws<AppException>(delegate { view.checkDuplicateKeyFields(row); }).getReskey());
+			row["line_no"]="2";
+			view.checkDuplicateKeyFields(row);
+		}
+
+		[Fact]
+		public void captionButtonsGetAnOverlayAsWideAsThey()
+		{
+			Form owner=new Form();
+			owner.Show();
+			try
+			{
+				IUIFormButtonMenu menu=UIFormButtonMenu.GetInstance(owner);
+				menu.Items.Add(new UIFormButton());
+				menu.Items.Add(new UIFormButton());
+				Assert.Equal(2*SystemInformation.CaptionButtonSize.Width, ((Form)menu).ClientSize.Width);
+			}
+			finally
+			{
+				owner.Dispose();
 			}
 		}
 

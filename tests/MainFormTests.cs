@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.ComponentModel;
 using System.Data;
 using System.Drawing;
 using System.Threading;
@@ -11,6 +12,7 @@ using lib.security;
 using lib.service;
 using lib.streaming;
 using lib.ui.appform;
+using lib.ui.form;
 using Xunit;
 
 namespace tests
@@ -59,7 +61,7 @@ namespace tests
 		}
 
 		[Fact]
-		public void startFunctionKeepsToMaxNumAndRefusesAFunctionTheUserLacks()
+		public void startFunctionKeepsToMaxNumAndRefusesAFunctionTheUserLacksAndItsViewMayKeepItOpen()
 		{
 			UIMainForm form=mainForm(false);
 			try
@@ -67,6 +69,13 @@ namespace tests
 				form.startFunction("SYS.ChangePassword");
 				Assert.Equal("Error.ExceedMaxWindow", code(delegate { form.startFunction("SYS.ChangePassword"); }));
 				Assert.Equal("Error.FunctionNotAccessible", code(delegate { form.startFunction("ADM.NoSuchFunction"); }));
+				UIFunctionForm window=(UIFunctionForm)Assert.Single(form.MdiChildren);
+				UIFunctionFormView view=window.view;
+				CancelEventHandler keep=delegate(object a_sender, CancelEventArgs a_e) { a_e.Cancel=true; };
+				view.BeforeExit+=keep;
+				window.Close();
+				view.BeforeExit-=keep;
+				Assert.False(window.IsDisposed);
 				Assert.Single(form.MdiChildren);
 			}
 			finally

@@ -77,6 +77,11 @@ namespace tests
 			c.dataSet.Tables[0].Rows.Add("MKT", "LSE", "");
 			Assert.Equal("Description must not be empty.", Assert.Throws<Exception>(delegate { c.saveDataSet(); }).Message);
 			Assert.Empty(serverRows("code_table", "code_table_key='LSE'"));
+			// a data set passed in is checked itself, not the bound one
+			DataSet other=c.dataSet.Copy();
+			c.dataSet.RejectChanges();
+			Assert.Equal("Description must not be empty.", Assert.Throws<Exception>(delegate { c.saveDataSet("CODE_TABLE", other); }).Message);
+			Assert.Empty(serverRows("code_table", "code_table_key='LSE'"));
 		}
 
 		[Fact]

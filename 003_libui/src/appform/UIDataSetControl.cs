@@ -341,14 +341,13 @@ namespace lib.ui.appform
 		}
 
 		/// <summary>
-		/// Raises the message of the first row error found as an exception. The loop runs over the
-		/// dataSet property rather than a_dataset, and the validator is looked up by control key
-		/// for each table.
+		/// Raises the message of the first row error found as an exception. The loop runs over
+		/// a_dataset, and the validator is looked up by control key for each table.
 		/// </summary>
 		public void validateDataSet(String a_control_key, DataSet a_dataset,bool a_validate_all_using_delete_rule)
 		{
 			lib.data.IDataTableValidator validator;
-			foreach(DataTable dt in dataSet.Tables)
+			foreach(DataTable dt in a_dataset.Tables)
 			{
 				validator=ClientInfo.controlValidator(a_control_key);
 				if(validator!=null) 

@@ -273,7 +273,7 @@ namespace lib.ui.appform
 				object[] o = new object[fields.Length];
 				for (int k=0;k<fields.Length;k++)
 				{
-					o[k] = a_row[fields[k]];
+					o[k] = a_row[fields[k].Trim()];
 					// Every key part must be filled; the first empty one fails with
 					// keyFieldsErrorMsg as the message argument.
 					if (Library.isEmpty(o[k]))
@@ -412,10 +412,12 @@ namespace lib.ui.appform
 					UIDetailDataRowInputView view = this.createInputView();
 					view.protectKeyFields();
 					DataRow result = view.showDataRowDialog(this,selectedRow);
+					// Raised only when the dialog returned a row and it was copied.
 					if (result!=null)
+					{
 						Library.copyDataRow(result,selectedRow);
-					// Raised even when the dialog was cancelled and nothing was copied.
-					this.onDataRowValuesChanged();
+						this.onDataRowValuesChanged();
+					}
 				}
 			}
 			else

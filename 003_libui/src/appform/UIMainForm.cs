@@ -632,7 +632,7 @@ namespace lib.ui.appform {
                             this.Height = Convert.ToInt16(row["height"]);
                         }
                     }
-                    else {
+                    else if (row["setting_name"].ToString() != MAINFORM_SETTING_NAME) {
                         UIFunctionForm form = getFunctionForm(row["setting_name"].ToString());
                         if (form != null) {
                             form.StartPosition = FormStartPosition.Manual;

@@ -1201,7 +1201,7 @@ namespace lib.ui.appform
 				{
 					r["export"] = cbExportAll.Checked ? "Y" : "N";
 				}
-				tableData.AcceptChanges();
+				tableExport.AcceptChanges();
 			}
 			catch (System.Exception ex)
 			{

@@ -490,6 +490,7 @@ namespace lib.ui.appform
                 UIViewInterfaceFileUploadProcess form = new UIViewInterfaceFileUploadProcess();
                 form.setUploadInfo(row);
                 form.ShowDialog(this);
+                form.closeForm();
 
                 // Listeners are told only when the dialog reports a processed file; the grid below
                 // is refreshed either way so upload times show up even without processing.

@@ -448,6 +448,7 @@ namespace lib.ui.appform {
 						dialog2.setUrl(appear.urlDisclaimer_gb);
 						dialog2.ShowDialog(this);
 					}
+					dialog2.closeForm();
 					string loginMsg = ClientInfo.systemSetting()["login_msg"].ToString();
 					if (!Library.isEmpty(loginMsg)) {
 						ClientLib.showMessage(this, loginMsg);

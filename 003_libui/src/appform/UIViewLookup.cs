@@ -348,14 +348,16 @@ namespace lib.ui.appform {
 			UIViewLookup view_lookup = createViewLookup(a_key, a_param, a_sql_param, a_table);
 			if (a_auto_search) 
 				view_lookup.doSearch();
-			if (UIForm.createDialog(view_lookup).ShowDialog(ClientLib.findForm(a_control)) == DialogResult.OK) {
-				// Read after the dialog closes; with OK, exit has already ensured a row is
-				// selected.
-				DataRow row = view_lookup.getSelectedRow();
-				return row;
+			using (UIForm form = UIForm.createDialog(view_lookup)) {
+				if (form.ShowDialog(ClientLib.findForm(a_control)) == DialogResult.OK) {
+					// Read after the dialog closes, before it is disposed; with OK, exit has
+					// already ensured a row is selected.
+					DataRow row = view_lookup.getSelectedRow();
+					return row;
+				}
+				else
+					return null;
 			}
-			else
-				return null;
 		}
 		public static UIViewLookup createViewLookup(string a_key, ParameterRow a_param, SqlParameterRow a_sql_param) {
 			return createViewLookup(a_key, a_param, a_sql_param, null);
@@ -400,7 +402,8 @@ namespace lib.ui.appform {
 			view_lookup.gridLookup.gridAttribute.rowSelectionMode = UIGridRowSelectionMode.MultipleSelection;
 			view_lookup.gridLookup.gridAttribute.enterKeyBehavior = UIGridEnterKeyBehavior.None;
 			// get browse result
-			if (UIForm.createDialog(view_lookup).ShowDialog(ClientLib.findForm(a_control)) == DialogResult.OK) {
+			UIForm form = UIForm.createDialog(view_lookup);
+			if (form.ShowDialog(ClientLib.findForm(a_control)) == DialogResult.OK) {
 				// On OK, exit ensures getSelectedRows is not null, so the loop gets at least one
 				// row.
 				foreach (DataRow select_row in view_lookup.getSelectedRows()) {
@@ -413,6 +416,7 @@ namespace lib.ui.appform {
 					a_dest_table.Rows.Add(new_dest_row);
 				}
 			}
+			form.Dispose();
 		}
 		public static void selectDataRow(object a_control, string a_key, ParameterRow a_param, DataTable a_dest_table, string a_key_col, string a_data_cols) {
 			selectDataRow(a_control, a_key, a_param, null/*a_sql_param*/, a_dest_table, a_key_col, a_data_cols);
@@ -432,7 +436,7 @@ namespace lib.ui.appform {
 			bool parameter_exist = view_lookup.initLookupParam(a_key, a_param);
 			DataTable table = a_table;
 			if (table == null)
-				table = view_lookup.searchTableSchema(a_key);
+				table = view_lookup.searchTableSchema(a_key, a_sql_param);
 			// init lookup data
 			view_lookup.initTitle(a_key, false/*single*/);
 			view_lookup.initLookupTable(a_key, a_param, a_sql_param, table);
@@ -443,11 +447,13 @@ namespace lib.ui.appform {
 			//
 			view_lookup.gridLookup.gridAttribute.rowSelectionMode = UIGridRowSelectionMode.MultipleSelection;
 			view_lookup.gridLookup.gridAttribute.enterKeyBehavior = UIGridEnterKeyBehavior.None;
-			if (UIForm.createDialog(view_lookup).ShowDialog(ClientLib.findForm(a_control)) == DialogResult.OK) {
-				return view_lookup.getSelectedRows();
+			using (UIForm form = UIForm.createDialog(view_lookup)) {
+				if (form.ShowDialog(ClientLib.findForm(a_control)) == DialogResult.OK) {
+					return view_lookup.getSelectedRows();
+				}
+				else
+					return null;
 			}
-			else
-				return null;
 		}
 		public void doSearch() {
 			DataTable table = searchTable(lookupKey, lookupParameter, lookupSqlParameter);

@@ -343,6 +343,7 @@ namespace lib.ui.appform
 				currentEditingRow(tableItem)["report_param"] = xmlParamString;
 				endCurrentEdit(tableItem);
 			}
+			form.Dispose();
 		}
 
 		/// <summary> 화면 초기화

@@ -180,8 +180,10 @@ namespace lib.ui.appform
 		/// </summary>
 		private void btnReport_Click(object sender, System.EventArgs e)
 		{
-			// The path is passed as typed; an empty or missing file fails inside Document.Load,
-			// after the preview form has already been shown.
+			// The path is passed as typed; an empty or missing file is refused before the
+			// preview form is shown.
+			if (!System.IO.File.Exists(this.txtFile.Text))
+				throw new AppException("Error.NoFile");
 			UIViewReportPreview.showReport(this.txtFile.Text);
 		}
 		#endregion

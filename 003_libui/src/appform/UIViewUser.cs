@@ -821,10 +821,10 @@ namespace lib.ui.appform
 			// Assigning the column to itself marks the users row as modified, so the save includes
 			// it even when only the access tree, the child tables or the password boxes changed.
 			head["user_code"] = head["user_code"];
-			// The password is checked only when both boxes are filled. With just one filled,
-			// nothing is validated here and the save-after handler sets no password either.
+			// The password is checked when either box is filled, so one left empty is refused
+			// as a mismatch.
 			if (!Library.isEmpty(txtNewPwd.Text) 
-				&& !Library.isEmpty(txtRetypePwd.Text))
+				|| !Library.isEmpty(txtRetypePwd.Text))
 			{
 				if (txtNewPwd.Text != txtRetypePwd.Text)
 				{

@@ -71,8 +71,9 @@ namespace lib.ui.control {
 			//Remove current form from our hash
 			Form form = (Form)sender;
 			if(form==null) return;
-			// Removing the entry lets the map release the closed window.
+			// Removing the entry lets the map release the closed window; the overlay goes with it.
 			if(parents.Contains(form)) parents.Remove(form);
+			Dispose();
 		}
 		protected void AttachHandlers() {
 			parentForm.SizeChanged += new System.EventHandler(parent_Refresh);
@@ -100,10 +101,11 @@ namespace lib.ui.control {
 			ClientSize = new Size(Left, SystemInformation.FrameBorderSize.Height + SystemInformation.CaptionButtonSize.Height);
 		}
 		//Default Button setup
+		static readonly Font buttonFont = new Font("System",6.0F,FontStyle.Regular);
 		static void ButtonSetup(UIFormButton button) {
 			button.Width  = SystemInformation.CaptionButtonSize.Width;
 			button.Height = SystemInformation.CaptionButtonSize.Height;
-			button.Font = new Font("System",6.0F,FontStyle.Regular);			
+			button.Font = buttonFont;			
 		}
 	#endregion
 		#region Events

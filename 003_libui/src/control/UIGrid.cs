@@ -249,7 +249,7 @@ namespace lib.ui.control
          if (area == GridArea.EmptyRow || area == GridArea.Cell || 
             area == GridArea.ColumnButton)
          {
-             if (this.GetRow() == null)
+             if (this.GetRow() == null || this.GetRow().DataRow == null)
              {
                 return null;
              }
@@ -266,7 +266,7 @@ namespace lib.ui.control
          int rowPos = this.RowPositionFromPoint(x, y);
          if (rowPos >= 0)
          {
-            if (this.GetRow(rowPos) == null)
+            if (this.GetRow(rowPos) == null || this.GetRow(rowPos).DataRow == null)
             {
                return null;
             }
@@ -417,8 +417,12 @@ namespace lib.ui.control
          foreach (string colName in colNames)
          {
             string cName = colName.Trim();
-            // An unknown name returns a null column here, so the next line would throw.
+            // An unknown or empty name returns a null column, which is skipped.
             GridEXColumn col = RootTable.Columns[cName];
+            if (col == null)
+            {
+               continue;
+            }
             col.Visible = true;
             if (a_sort)
             {
@@ -820,14 +824,13 @@ namespace lib.ui.control
                lkParam.addParameter(displayfield, (string) e.Value);
                DataTable lkupDataTable = ClientInfo.lookupTable(datastyle.lookupKey, lkParam, lkcond);
 
-               // No match cancels the edit, but lkupRow is still set to a new empty row, so the
-               // steps below run and can write empty values into the display cell and the
-               // value-member column.
+               // No match cancels the edit and leaves lkupRow null, so nothing is written into the
+               // display cell or the value-member column.
                if (lkupDataTable.Rows.Count == 0)
                {
                   ClientLib.showError(this, ClientInfo.msg("Error.NoRecordFound", new string[]{}));
                   e.Cancel = true;
-                  lkupRow = lkupDataTable.NewRow();
+                  lkupRow = null;
                }
                else if (lkupDataTable.Rows.Count == 1)
                {

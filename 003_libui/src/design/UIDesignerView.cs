@@ -311,6 +311,7 @@ namespace lib.ui.design
             var window = new UIDesignerViewVisibleControl(controls);
             var form = UIForm.createDialog(window);
             form.ShowDialog(ClientLib.findForm(this));
+            form.Dispose();
         }
     }
 }

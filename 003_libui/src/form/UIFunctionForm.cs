@@ -331,7 +331,7 @@ namespace lib.ui.form
 			// An exception from onBeforeExit is reported and keeps the form open.
 			try {
 				if (this.view != null) {
-					view.onBeforeExit(this, new CancelEventArgs());
+					view.onBeforeExit(this, e);
 				}
 			} catch (Exception exp) {
 				ClientLib.errHandle(this, exp);

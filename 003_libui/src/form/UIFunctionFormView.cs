@@ -288,9 +288,11 @@ namespace lib.ui.form
             {
                 if (action.shortCutKey != Keys.None)
                 {
-                    // The key name is added to the tooltip so the hot key shows on hover.
-                    action.toolTipText +=
-                        " (" + action.shortCutKey.ToString() + ")";
+                    // The key name is added to the tooltip so the hot key shows on hover, once
+                    // however often the view is initialized.
+                    string keyName = " (" + action.shortCutKey.ToString() + ")";
+                    if (action.toolTipText == null || !action.toolTipText.EndsWith(keyName))
+                        action.toolTipText += keyName;
 
                     this.shortCutKeys[action.shortCutKey] = action;
                 }
