@@ -97,8 +97,7 @@ namespace lib.data
 		}
 
 		/// <summary>
-		/// Table data is never cached here; sqlDataCache and getSqlDataCacheKey are not used by the
-		/// shown code.
+		/// Table data is never cached here; sqlDataCache and getSqlDataCacheKey are not used.
 		/// </summary>
 		public DataTable retrieveTable(string a_key, ParameterRow a_row, SqlParameterRow a_sql_param, int a_max_record)
 		{
@@ -174,9 +173,8 @@ namespace lib.data
 			DataRow row=ClientInfo.lookup(a_lookup_key);
 			string cache=row["cache"].ToString();
 
-			// The value "Y" turns caching on, despite the variable's name.
-			bool no_cache=cache=="Y";
-			if (no_cache)
+			bool use_cache=cache=="Y";
+			if (use_cache)
 			{
 				string cacheKey=getLookupDataCacheKey(a_lookup_key, a_row, a_sql_param);
 				DataTable dataCache=(DataTable)lookupDataCache[cacheKey];

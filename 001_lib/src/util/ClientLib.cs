@@ -42,17 +42,17 @@ namespace lib.util
 			foreach (string aFile in fileNames)
 			{
                 string fileName = aFile.Trim();
-				Image backupImage=getImage(fileName);
-				if (backupImage!=null)
+				Image layerImage=getImage(fileName);
+				if (layerImage!=null)
 				{
 					if (baseImage ==null)
 					{
-						baseImage=new Bitmap(backupImage, a_size);
+						baseImage=new Bitmap(layerImage, a_size);
 					}
 					// The first image is drawn again over its own scaled copy, which makes no
 					// visible difference.
 					Graphics gra=Graphics.FromImage(baseImage);
-					gra.DrawImage(backupImage,new Rectangle(0,0,a_size.Width, a_size.Height));
+					gra.DrawImage(layerImage,new Rectangle(0,0,a_size.Width, a_size.Height));
 					gra.Dispose();
 				}
 			}
