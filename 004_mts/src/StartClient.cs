@@ -16,13 +16,12 @@ namespace mts
             {
                 System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.WaitCursor;
                 // Settings are initialised before the setup setting, icon library and lookup
-                // processor are assigned, and initialised again after them on line 28.
+                // processor are assigned, and initialised again after them below.
                 lib.info.ClientInfo.initSetting();  // must be firstly called!!!
 
                 lib.info.ClientInfo.ClientSetupSetting = new MTSClientSetupSetting();
                 lib.info.ClientInfo.CurrentIconLibrary = new mts.icons.MTSIconLib();
-                MTSLookupTableProcessor lookupProcesser = new MTSLookupTableProcessor();
-                lib.info.ClientInfo.LookupProcesser = lookupProcesser;
+                lib.info.ClientInfo.LookupProcesser = new MTSLookupTableProcessor();
 
                 mts.info.MTSInfo.initSetting();
                 mts.info.MTSClientInfo.initSetting();
@@ -124,11 +123,11 @@ namespace mts
             action.actionOrder = ds;
 
             order.IOrderFlowManager orderFlow = (order.IOrderFlowManager)lib.service.ObjectRepository.getServerService(MTSServiceNames.OrderFlowManager);
-            order.DSOrders ds1 = orderFlow.performOrderActionAndReturnOrder(action);
+            order.DSOrders resultOrder = orderFlow.performOrderActionAndReturnOrder(action);
 
             System.Console.WriteLine("Add Completed");
             System.Console.ReadLine();
-            return ds1;
+            return resultOrder;
         }
 
         /// <summary>
