@@ -1,9 +1,11 @@
-// Namespaces that the first commit's lib.ui files name in using directives, though none of the
-// types they use lives in them.
+// Namespaces that files of lib.ui name in their using directives but take nothing from.
 namespace lib.common {}
 namespace lib.shared {}
 namespace lib.rpt {}
-namespace lib.ui.config {}
+namespace lib.svc {}
+namespace lib.table {}
 namespace lib.resource {}
-namespace lib.ui.valueobj {}
 namespace lib.ui.app {}
+namespace lib.ui.config {}
+namespace lib.ui.template {}
+namespace lib.ui.valueobj {}
