@@ -9,7 +9,6 @@ using lib.client;
 using lib.ui;
 using lib.ui.control;
 using lib.ui.form;
-using SQEditStyle = lib.ui.UIDataSetControlEditStyle;
 
 namespace lib.ui.appform
 {
@@ -185,7 +184,7 @@ namespace lib.ui.appform
         /// </summary>
         private void datasetControl_DataSetClearAfter(object sender, UIDataSetControlDataSetEventArgs e)
         {
-            if (this.datasetControl.editStyle == SQEditStyle.Insert)
+            if (this.datasetControl.editStyle == UIDataSetControlEditStyle.Insert)
             {
                 this.tbDelete.enabled = false;
             }
@@ -193,7 +192,7 @@ namespace lib.ui.appform
 
         private void datasetControl_DataSetOpenAfter(object sender, UIDataSetControlDataSetEventArgs e)
         {
-            if (this.datasetControl.editStyle == SQEditStyle.Insert)
+            if (this.datasetControl.editStyle == UIDataSetControlEditStyle.Insert)
             {
                 this.tbDelete.enabled = true;
             }

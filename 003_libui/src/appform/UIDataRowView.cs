@@ -14,17 +14,17 @@ namespace lib.ui.appform
     /// </summary>
     public class UIDataRowView : UIFunctionFormView
     {
-        private EventHandler DataRowChangedEvent;
+        private EventHandler dataRowChangedHandler;
 
         public event EventHandler DataRowChanged
         {
             add
             {
-                this.DataRowChangedEvent += value;
+                this.dataRowChangedHandler += value;
             }
             remove
             {
-                this.DataRowChangedEvent -= value;
+                this.dataRowChangedHandler -= value;
             }
         }
 
@@ -63,9 +63,9 @@ namespace lib.ui.appform
 
                 try
                 {
-                    if (this.DataRowChangedEvent != null)
+                    if (this.dataRowChangedHandler != null)
                     {
-                        this.DataRowChangedEvent(this, EventArgs.Empty);
+                        this.dataRowChangedHandler(this, EventArgs.Empty);
                     }
                 }
                 catch (Exception ex)

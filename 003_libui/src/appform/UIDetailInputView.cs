@@ -270,20 +270,20 @@ namespace lib.ui.appform
 				// Sort is the comma list from keyFields, e.g. "code,lineNo" gives two lookup
 				// values in that order.
 				string[] fields = this.keySearchView.Sort.Split(',');
-				object[] o = new object[fields.Length];
+				object[] keyValues = new object[fields.Length];
 				for (int k=0;k<fields.Length;k++)
 				{
-					o[k] = a_row[fields[k].Trim()];
+					keyValues[k] = a_row[fields[k].Trim()];
 					// Every key part must be filled; the first empty one fails with
 					// keyFieldsErrorMsg as the message argument.
-					if (Library.isEmpty(o[k]))
+					if (Library.isEmpty(keyValues[k]))
 					{
 						throw new AppException("Error.NullValue", new string[] {this.keyFieldsErrorMsg}); 
 					}
 				}
 				// The row being added is not yet in the table, so any match means another row
 				// already holds this key.
-				DataRowView[] rows = this.keySearchView.FindRows(o);
+				DataRowView[] rows = this.keySearchView.FindRows(keyValues);
 				if ((rows != null)&&(rows.Length>0))
 					throw new AppException("Error.ValueAlreadyExists", new string[] {this.keyFieldsErrorMsg});
 			}

@@ -838,8 +838,8 @@ namespace lib.ui.appform
 
 			this.checkExportItemExist();
 			IReportService rs = (IReportService)ObjectRepository.getServerService(ServiceNames.REPORT);
-			DateTime end = this.dateTradeDate.Value;
-			string a_date = end.ToString("yyyyMMdd");
+			DateTime tradeDate = this.dateTradeDate.Value;
+			string tradeDateText = tradeDate.ToString("yyyyMMdd");
 			foreach (DataRow r in tableExport.Select())
 			{
 				if (r["export"].ToString() == "Y")
@@ -854,7 +854,7 @@ namespace lib.ui.appform
 							ParameterRow pr = new ParameterRow();
 							pr.addParameter("site", AppInfo.CurrentSecuritySession.site_id);
 							pr.addParameter("user", ClientInfo.CurrentLogonUser);
-							pr.addParameter("tradedate", end);
+							pr.addParameter("tradedate", tradeDate);
 							SqlParameterRow spr = new SqlParameterRow();
 							spr.addSqlReplaceParameter("download_program", r["download_program"].ToString());
 							ClientInfo.CurrentDBEngine.retrieveTable(sqlExport, pr, spr);
@@ -872,11 +872,11 @@ namespace lib.ui.appform
 						if (files.Length > 0)
 						{
 							string exportType = r["download_type"].ToString();
-							string writeFile = r["download_key"] + "_" + a_date + "." + exportType;
+							string writeFile = r["download_key"] + "_" + tradeDateText + "." + exportType;
 							if (!Library.isEmpty(r["download_program"]))
 							{
 								ParameterRow pr = new ParameterRow();
-								pr.addParameter("a_date", a_date);
+								pr.addParameter("a_date", tradeDateText);
 								pr.addParameter("a_export_type", exportType);
 								pr.addParameter("a_file", writeFile);
 								pr.addParameter("a_download_program", r["download_program"].ToString());
@@ -898,7 +898,7 @@ namespace lib.ui.appform
 								foreach (string file in files)
 								{
 									// Paths are resolved against the chosen trade date, not today.
-									string exportFile = TemplateConvertor.convertTemplate(file, end);
+									string exportFile = TemplateConvertor.convertTemplate(file, tradeDate);
 									Library.writeBinaryFile(exportFile, fileData);
 								}
 								Transaction tx = new Transaction();

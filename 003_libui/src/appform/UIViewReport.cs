@@ -318,11 +318,11 @@ namespace lib.ui.appform
 			// 사용자 필터링 파라미터
 			param.addParameter("sys_current_user", ClientInfo.CurrentLogonUser);
 			
-			ReportParam view = new ReportParam();
-			view.reportKey = report_key;
-			view.reportParam = param;
-			view.reportTitle = fun.eng_name;
-			view.reportLanguage = ClientInfo.CurrentLanguage;
+			ReportParam report_param = new ReportParam();
+			report_param.reportKey = report_key;
+			report_param.reportParam = param;
+			report_param.reportTitle = fun.eng_name;
+			report_param.reportLanguage = ClientInfo.CurrentLanguage;
 
 			IEnumerable sort_rows = ClientInfo.reportSort(report_key);
 			if (sort_rows != null)
@@ -331,12 +331,12 @@ namespace lib.ui.appform
 				// choice when one is selected.
 				foreach (DataRow row in sort_rows)
 				{
-					view.reportSortName = row["name"].ToString();
+					report_param.reportSortName = row["name"].ToString();
 					break;
 				}
 			}
 
-			return view;
+			return report_param;
 		}
 
 		/// <summary> 설정 다이얼로그 박스를 오픈한 경우에 리턴할 검색조건값을 설계
@@ -344,28 +344,28 @@ namespace lib.ui.appform
 		public DataSet getSettingDataSet()
 		{
 			DataSet source = new DataSet();
-			DataTable file_format = tableParam.Copy();
+			DataTable table = tableParam.Copy();
 
 			// 테이블 체계 변경 : Default 값과 다른 경우에만 칼럼 보관토록 함
-			if (file_format.Rows.Count == 0)
+			if (table.Rows.Count == 0)
 			{
 				// With no rows there are no values to compare, so every column is dropped.
-				for (int i = file_format.Columns.Count - 1; i >= 0; i--)
+				for (int i = table.Columns.Count - 1; i >= 0; i--)
 				{
-					file_format.Columns.RemoveAt(i);
+					table.Columns.RemoveAt(i);
 				}
 			}
 			else
 			{
-				DataRow row = file_format.Rows[0];
-				for (int i = file_format.Columns.Count - 1; i >= 0; i--)
+				DataRow row = table.Rows[0];
+				for (int i = table.Columns.Count - 1; i >= 0; i--)
 				{
-					DataColumn column = file_format.Columns[i];
+					DataColumn column = table.Columns[i];
 					// Only values differing from the column default are kept, which keeps the
 					// stored XML short; removing from the end keeps the index valid.
 					if (object.Equals(column.DefaultValue, row[column]))
 					{
-						file_format.Columns.RemoveAt(i);
+						table.Columns.RemoveAt(i);
 						continue;
 					}
 				}
@@ -373,22 +373,22 @@ namespace lib.ui.appform
 
 			// The names "param" and "sort" must match what UIViewReportJobItem reads back from the
 			// XML.
-			file_format.TableName = "param";
-			source.Tables.Add(file_format);
+			table.TableName = "param";
+			source.Tables.Add(table);
 
-			file_format = new DataTable();
-			file_format.Columns.Add("name", typeof(String));
+			table = new DataTable();
+			table.Columns.Add("name", typeof(String));
 			// A sort row always exists; name stays null when nothing is selected.
-			file_format.Rows.Add(file_format.NewRow());
+			table.Rows.Add(table.NewRow());
 
 			ReportSortItem sort_item = comboSort.SelectedItem as ReportSortItem;
 			if (sort_item != null)
 			{
-				file_format.Rows[0]["name"] = sort_item.name;
+				table.Rows[0]["name"] = sort_item.name;
 			}
 
-			file_format.TableName = "sort";
-			source.Tables.Add(file_format);
+			table.TableName = "sort";
+			source.Tables.Add(table);
 			source.AcceptChanges();
 
 			return source;

@@ -100,7 +100,7 @@ namespace lib.ui.appform
 		private void InitializeComponent()
 		{
 			this.components = new System.ComponentModel.Container();
-   			Janus.Windows.GridEX.GridEXLayout grid1Layout_DesignTime = new Janus.Windows.GridEX.GridEXLayout();
+   			Janus.Windows.GridEX.GridEXLayout uiGrid_DesignTimeLayout = new Janus.Windows.GridEX.GridEXLayout();
             this.uiButton1 = new lib.ui.control.UIButton();
             this.uiButton2 = new lib.ui.control.UIButton();
             this.uiTabControl1 = new lib.ui.control.UITabControl();
@@ -208,8 +208,8 @@ namespace lib.ui.appform
                 | System.Windows.Forms.AnchorStyles.Right)));
             this.uiGrid.Cursor = System.Windows.Forms.Cursors.Default;
             this.uiGrid.DataSource = this.tableMember;
-            grid1Layout_DesignTime.LayoutString = @"<GridEXLayoutData><RootTable><Caption>usergroup_member</Caption><Columns Collection=""true""><Column0 ID=""user_code""><Caption>user_code</Caption><DataMember>user_code</DataMember><Key>user_code</Key><Position>0</Position></Column0><Column1 ID=""name""><Caption>name</Caption><DataMember>name</DataMember><Key>name</Key><Position>1</Position></Column1></Columns><GroupCondition ID="""" /><Key>usergroup_member</Key></RootTable></GridEXLayoutData>";
-            this.uiGrid.DesignTimeLayout = grid1Layout_DesignTime;
+            uiGrid_DesignTimeLayout.LayoutString = @"<GridEXLayoutData><RootTable><Caption>usergroup_member</Caption><Columns Collection=""true""><Column0 ID=""user_code""><Caption>user_code</Caption><DataMember>user_code</DataMember><Key>user_code</Key><Position>0</Position></Column0><Column1 ID=""name""><Caption>name</Caption><DataMember>name</DataMember><Key>name</Key><Position>1</Position></Column1></Columns><GroupCondition ID="""" /><Key>usergroup_member</Key></RootTable></GridEXLayoutData>";
+            this.uiGrid.DesignTimeLayout = uiGrid_DesignTimeLayout;
             this.uiGrid.gridAttribute.allowAddNew = false;
             this.uiGrid.gridAttribute.allowEdit = false;
             this.uiGrid.gridAttribute.cellSelectionMode = lib.ui.control.UIGridCellSelectionMode.EntireRow;

@@ -12,24 +12,24 @@ namespace lib.ui.control  {
   /// </summary>
   public class UIComboYesNoDefault : UIWinCombo{
     public UIComboYesNoDefault(){
-      DataTable _yesNoTable = new DataTable();
-      _yesNoTable.Columns.Add(DisplayMember, typeof(string));
-      _yesNoTable.Columns.Add(ValueMember, typeof(string));
-      DataRow _blank = _yesNoTable.NewRow();
-      _blank[DisplayMember] = ClientInfo.msg("(Default)");
-      _yesNoTable.Rows.Add(_blank);
-      _blank = _yesNoTable.NewRow();
-      _blank[ValueMember] = "Y";
-      _blank[DisplayMember] = "Y - "+ ClientInfo.msg("Lookup.YESNO.Y");
-      _yesNoTable.Rows.Add(_blank);
-      _blank = _yesNoTable.NewRow();
-      _blank[ValueMember] = "N";
-      _blank[DisplayMember] = "N - "+ ClientInfo.msg("Lookup.YESNO.N");
-      _yesNoTable.Rows.Add(_blank);
+      DataTable yesNoTable = new DataTable();
+      yesNoTable.Columns.Add(DisplayMember, typeof(string));
+      yesNoTable.Columns.Add(ValueMember, typeof(string));
+      DataRow row = yesNoTable.NewRow();
+      row[DisplayMember] = ClientInfo.msg("(Default)");
+      yesNoTable.Rows.Add(row);
+      row = yesNoTable.NewRow();
+      row[ValueMember] = "Y";
+      row[DisplayMember] = "Y - "+ ClientInfo.msg("Lookup.YESNO.Y");
+      yesNoTable.Rows.Add(row);
+      row = yesNoTable.NewRow();
+      row[ValueMember] = "N";
+      row[DisplayMember] = "N - "+ ClientInfo.msg("Lookup.YESNO.N");
+      yesNoTable.Rows.Add(row);
 
-      _yesNoTable.AcceptChanges();
+      yesNoTable.AcceptChanges();
 
-      DataSource = _yesNoTable;
+      DataSource = yesNoTable;
     }
   }
 }

@@ -451,14 +451,14 @@ namespace lib.ui.control
             string[] colSettings = a_setting.Split(',');
             for (int i = 0; i < colSettings.Length; i++)
             {
-               string[] idx = colSettings[i].Split('=');
-               string key = idx[0].Trim();
+               string[] keyAndWidth = colSettings[i].Split('=');
+               string key = keyAndWidth[0].Trim();
                GridEXColumn col = RootTable.Columns[key]; 
                if (col != null)
                {
                   col.Visible = true;
-                  // A width must fit in Int16, and an entry without "=" makes idx[1] out of range.
-                  col.Width = Convert.ToInt16(idx[1]);
+                  // A width must fit in Int16, and an entry without "=" makes keyAndWidth[1] out of range.
+                  col.Width = Convert.ToInt16(keyAndWidth[1]);
                   col.Position = i;
                }
             }
@@ -944,7 +944,7 @@ namespace lib.ui.control
          {
             FontDialog fontDialog = new FontDialog();
             fontDialog.Font = this.Font;
-            if (fontDialog.ShowDialog((IWin32Window) this) == DialogResult.OK) 
+            if (fontDialog.ShowDialog(this) == DialogResult.OK) 
             {
                this.Font = fontDialog.Font;
             }
@@ -968,10 +968,10 @@ namespace lib.ui.control
 
             // A throwaway two-column table is bound for a moment so RetrieveStructure has a
             // structure to read; the real DataSource and DataMember are restored right after.
-            System.Data.DataTable col = new System.Data.DataTable();
-            col.Columns.Add("A", typeof(string));
-            col.Columns.Add("B", typeof(string));
-            grid.DataSource = col;
+            System.Data.DataTable tempTable = new System.Data.DataTable();
+            tempTable.Columns.Add("A", typeof(string));
+            tempTable.Columns.Add("B", typeof(string));
+            grid.DataSource = tempTable;
             grid.DataMember = null;
             grid.RetrieveStructure();
          

@@ -75,7 +75,7 @@ namespace lib.ui.control
 		}
 
 		/// <summary>
-		/// Kept as set: the stand-in grid shows no record navigator.
+		/// Kept as set: the grid shows no record navigator.
 		/// </summary>
 		[DefaultValue(true)]
 		public bool showRecordNavigator

@@ -107,33 +107,33 @@ namespace lib.ui.control
 		}
 
 		#region FormKeyDown &FormKeyPree Event
-		private System.Windows.Forms.KeyEventHandler FormKeyDownEvent;
+		private System.Windows.Forms.KeyEventHandler formKeyDownHandler;
 
 		public event System.Windows.Forms.KeyEventHandler FormKeyDown
 		{
 			add
 			{
-				this.FormKeyDownEvent += value;
+				this.formKeyDownHandler += value;
 			}
 
 			remove
 			{
-				this.FormKeyDownEvent -= value;
+				this.formKeyDownHandler -= value;
 			}
 		}
 
-		private System.Windows.Forms.KeyPressEventHandler FormKeyPressEvent;
+		private System.Windows.Forms.KeyPressEventHandler formKeyPressHandler;
 
 		public event System.Windows.Forms.KeyPressEventHandler FormKeyPress
 		{
 			add
 			{
-				this.FormKeyPressEvent += value;
+				this.formKeyPressHandler += value;
 			}
 
 			remove
 			{
-				this.FormKeyPressEvent -= value;
+				this.formKeyPressHandler -= value;
 			}
 
 		}
@@ -181,18 +181,18 @@ namespace lib.ui.control
 		protected virtual void onFormKeyDown(System.Windows.Forms.KeyEventArgs e)
 		{
 			if (!e.Handled &&
-				this.FormKeyDownEvent != null)
+				this.formKeyDownHandler != null)
 			{
-				this.FormKeyDownEvent(this, e);
+				this.formKeyDownHandler(this, e);
 			}
 		}
 
 		protected virtual void onFormKeyPress(System.Windows.Forms.KeyPressEventArgs e)
 		{
 			if (!e.Handled &&
-				this.FormKeyPressEvent != null)
+				this.formKeyPressHandler != null)
 			{
-				this.FormKeyPressEvent(this, e);
+				this.formKeyPressHandler(this, e);
 			}
 		}
 

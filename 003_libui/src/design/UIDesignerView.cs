@@ -93,7 +93,7 @@ namespace lib.ui.design
             this.btnOK.TabIndex = 0;
             this.btnOK.Text = "OK";
             this.btnOK.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
-            this.btnOK.Click += new System.EventHandler(this.uiButton1_Click);
+            this.btnOK.Click += new System.EventHandler(this.btnOK_Click);
             // 
             // panelDesign
             // 
@@ -116,7 +116,7 @@ namespace lib.ui.design
             this.btnCancel.TabIndex = 1;
             this.btnCancel.Text = "Cancel";
             this.btnCancel.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
-            this.btnCancel.Click += new System.EventHandler(this.uiButton2_Click);
+            this.btnCancel.Click += new System.EventHandler(this.btnCancel_Click);
             // 
             // dataSet
             // 
@@ -289,7 +289,7 @@ namespace lib.ui.design
             }
         }
 
-        private void uiButton1_Click(object sender, EventArgs e)
+        private void btnOK_Click(object sender, EventArgs e)
         {
             // Cleared first so repeated OK presses do not pile up duplicate rows.
             tableSetting.Clear();
@@ -297,7 +297,7 @@ namespace lib.ui.design
             FindForm().DialogResult = DialogResult.OK;
         }
 
-        private void uiButton2_Click(object sender, EventArgs e)
+        private void btnCancel_Click(object sender, EventArgs e)
         {
             FindForm().DialogResult = DialogResult.Cancel;
         }

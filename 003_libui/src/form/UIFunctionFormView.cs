@@ -32,17 +32,17 @@ namespace lib.ui.form
 
         public string functionId = null;
 
-        private System.EventHandler MdiFormActivateEvent;
+        private System.EventHandler mdiFormActivateHandler;
 
         public event System.EventHandler MdiFormActivate
         {
             add
             {
-                this.MdiFormActivateEvent += value;
+                this.mdiFormActivateHandler += value;
             }
             remove
             {
-                this.MdiFormActivateEvent -= value;
+                this.mdiFormActivateHandler -= value;
             }
         }
         /// <summary> 
@@ -182,9 +182,9 @@ namespace lib.ui.form
             {
                 Cursor.Current = Cursors.WaitCursor;
 
-                if (this.MdiFormActivateEvent != null)
+                if (this.mdiFormActivateHandler != null)
                 {
-                    this.MdiFormActivateEvent(sender, e);
+                    this.mdiFormActivateHandler(sender, e);
                 }
             }
             catch (Exception ex)
@@ -346,16 +346,16 @@ namespace lib.ui.form
 
         public void performTask(UITaskAction a_action)
         {
-            bool b = true;
+            bool valid = true;
 
             // Actions with causeValidation false, such as exit, run even while the active control
             // holds input that fails validation.
             if (a_action.causeValidation)
             {
-                b = this.validateActiveControl();
+                valid = this.validateActiveControl();
             }
 
-            if (b)
+            if (valid)
             {
                 a_action.onActionPerformed(System.EventArgs.Empty);
             }
