@@ -177,7 +177,7 @@ namespace lib.ui.appform
             }
             else
             {
-                return new decimal(0);
+                return decimal.Zero;
             }
         }
 

@@ -134,7 +134,7 @@ namespace lib.ui.appform {
         private void attachTaskActions(UIMenuItem a_menu) {
             UIMainFormTaskAction task;
             foreach (UIMenuItem item in a_menu.MenuItems) {
-                task = functions[(string)item.id] as UIMainFormTaskAction;
+                task = functions[item.id] as UIMainFormTaskAction;
                 if (task != null) {
                     task.menuItem = item;
                     if (task.isHideMenu) {
@@ -371,8 +371,7 @@ namespace lib.ui.appform {
                 // windows on the current desktop count toward the limit. For example, with max 2
                 // and two windows open here, a third is refused.
                 if (action.maxNumOfWindow > 0 && findOpenedUIFunctionFormsView(a_func_code).Count >= action.maxNumOfWindow) {
-                    int max = action.maxNumOfWindow;
-                    throw new AppException("Error.ExceedMaxWindow", max.ToString());
+                    throw new AppException("Error.ExceedMaxWindow", action.maxNumOfWindow.ToString());
                 }
                 if (action.isPasswordProtected) {
                     UIViewCheckPassword passwordView = new UIViewCheckPassword("DEFAULT", ClientInfo.CurrentLogonUser);
@@ -397,8 +396,7 @@ namespace lib.ui.appform {
         }
 
         public UIMainFormTaskAction getFunctionAccessAction(string a_func_code) {
-            UIMainFormTaskAction action = functions[a_func_code] as UIMainFormTaskAction;
-            return action;
+            return functions[a_func_code] as UIMainFormTaskAction;
         }
 
         public UIView findLastActivatedViews(Type a_type) {
@@ -810,8 +808,7 @@ namespace lib.ui.appform {
             rptParam.reportKey = "lib.report.RptTodayNews";
             rptParam.reportParam.addParameter("a_user_code", ClientInfo.CurrentLogonUser);
             rptParam.reportParam.addParameter("a_today", ClientLib.getServerSysDate());
-            ReportData reportData = UIViewReportPreview.getReportData(rptParam);
-            return reportData;
+            return UIViewReportPreview.getReportData(rptParam);
         }
 
         private void broadcastReceiver_MessageReceived(object sender, lib.streaming.BroadcastReceiverEventArgs e) {

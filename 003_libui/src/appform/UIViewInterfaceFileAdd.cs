@@ -434,9 +434,7 @@ namespace lib.ui.appform
 			{
 				// With a prefix set, Browse picks a file to write and proposes
 				// "<site_id>_<prefix>" as its name.
-				string l_type = writeFilePrefix;
-				
-				saveFileDialog.FileName =  AppInfo.CurrentSecuritySession.site_id + "_" + l_type;
+				saveFileDialog.FileName =  AppInfo.CurrentSecuritySession.site_id + "_" + writeFilePrefix;
 
 				if(saveFileDialog.ShowDialog(ClientLib.findForm(this)) == DialogResult.OK)
 				{

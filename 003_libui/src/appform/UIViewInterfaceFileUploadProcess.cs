@@ -312,7 +312,7 @@ namespace lib.ui.appform
                 SqlParameterRow l_sql_para = new SqlParameterRow();
                 l_sql_para.addSqlReplaceParameter("table_name",uploadInfo["upload_program"].ToString());
                 DataTable l_table;
-                l_table = l_table = ClientInfo.CurrentDBEngine.retrieveTable( "UIViewInterfaceFileUploadProcess.GetUploadCount",null, l_sql_para);
+                l_table = ClientInfo.CurrentDBEngine.retrieveTable( "UIViewInterfaceFileUploadProcess.GetUploadCount",null, l_sql_para);
                 // A missing count row and a count of zero raise the same error. An upload that
                 // loads no records is reported as a failure, not a success.
                 if (l_table.Rows.Count > 0)

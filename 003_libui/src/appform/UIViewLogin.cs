@@ -427,8 +427,8 @@ namespace lib.ui.appform {
 						cfg.customPort = Library.toInt(txtPort.Text);
 						cfg.connection = connection.name;
 						Library.writeXmlFile(AppInfo.DirectorySystemSetup + "/StationConfig.xml", cfg);
-					} catch (System.Exception e2) {
-						Library.errHandle(this, e2);
+					} catch (System.Exception ex) {
+						Library.errHandle(this, ex);
 					}
 					ClientInfo.initSetupSetting();
 					string versionNo = Library.getAssemblyVersionInfo(System.Reflection.Assembly.GetEntryAssembly()).getVersionNo();
@@ -437,18 +437,18 @@ namespace lib.ui.appform {
 					} catch (System.Exception) {
 						this.debugOut("Cannot find icon file " + AppInfo.DirectorySystemSetup + "/" + loginInfo.systemName + ".ico");
 					}
-					UIViewBrowerPageDialog dialog2 = new UIViewBrowerPageDialog();
+					UIViewBrowerPageDialog disclaimerDialog = new UIViewBrowerPageDialog();
 					if (ClientInfo.CurrentLanguage == "eng" && appear != null && !Library.isEmpty(appear.urlDisclaimer_eng)) {
-						dialog2.setUrl(appear.urlDisclaimer_eng);
-						dialog2.ShowDialog(this);
+						disclaimerDialog.setUrl(appear.urlDisclaimer_eng);
+						disclaimerDialog.ShowDialog(this);
 					} else if (ClientInfo.CurrentLanguage == "big5" && appear != null && !Library.isEmpty(appear.urlDisclaimer_big5)) {
-						dialog2.setUrl(appear.urlDisclaimer_big5);
-						dialog2.ShowDialog(this);
+						disclaimerDialog.setUrl(appear.urlDisclaimer_big5);
+						disclaimerDialog.ShowDialog(this);
 					} else if (ClientInfo.CurrentLanguage == "gb" && appear != null && !Library.isEmpty(appear.urlDisclaimer_gb)) {
-						dialog2.setUrl(appear.urlDisclaimer_gb);
-						dialog2.ShowDialog(this);
+						disclaimerDialog.setUrl(appear.urlDisclaimer_gb);
+						disclaimerDialog.ShowDialog(this);
 					}
-					dialog2.closeForm();
+					disclaimerDialog.closeForm();
 					string loginMsg = ClientInfo.systemSetting()["login_msg"].ToString();
 					if (!Library.isEmpty(loginMsg)) {
 						ClientLib.showMessage(this, loginMsg);
@@ -466,8 +466,8 @@ namespace lib.ui.appform {
 					// Close this form
 					this.FindForm().Dispose();
 					debugOut("login completed at server time " + ClientInfo.CurrentDBEngine.getSysDateTime());
-				} catch (VersionTooOldException e3) {
-					if (ClientLib.showConfirm(this, ClientLib.getLocalizedExceptionMessage(e3), MessageBoxButtons.YesNo) == DialogResult.Yes) {
+				} catch (VersionTooOldException ex) {
+					if (ClientLib.showConfirm(this, ClientLib.getLocalizedExceptionMessage(ex), MessageBoxButtons.YesNo) == DialogResult.Yes) {
 						startSystemUpgrade(connection, version);
 					}
 					quit();
@@ -483,8 +483,7 @@ namespace lib.ui.appform {
 			String encryptedPassword;
 			String pwd;
 			if (!Library.isEmpty(a_pwd)) {
-				String temp =  Library.encryptPassword(loginData.hashMethod, a_user, a_pwd);
-				pwd = temp;
+				pwd = Library.encryptPassword(loginData.hashMethod, a_user, a_pwd);
 				String encryptCode = loginData.createTime + ":" + loginData.hashMethod + ":" + loginData.sessionId + ":" + loginData.site_id + ":" + loginData.user;
 				encryptedPassword = System.Text.Encoding.ASCII.GetString(Library.encryptBytes(System.Text.Encoding.ASCII.GetBytes(pwd), System.Text.Encoding.ASCII.GetBytes(encryptCode)));
 			} else {
@@ -637,11 +636,11 @@ namespace lib.ui.appform {
 					} else if (ClientInfo.CurrentLanguage == "gb") {
 						bgUrl = appear.urlBg_gb;
 					}
-					Color ctlBkgrd, labelBkgrd;
+					Color ctlBkgrd, buttonBkgrd;
 					if (Library.isEmpty(bgUrl)) {
 						this.viewBrowser.Visible = false;
 						ctlBkgrd = SystemColors.Control;
-						labelBkgrd = SystemColors.Control;
+						buttonBkgrd = SystemColors.Control;
 					} else {
 						this.viewBrowser.Dock = DockStyle.Fill;
 						this.viewBrowser.gotoURL(bgUrl);
@@ -649,13 +648,13 @@ namespace lib.ui.appform {
 						this.viewBrowser.Visible = true;
 
 						ctlBkgrd = Color.White;
-						labelBkgrd = Color.LightGray;
+						buttonBkgrd = Color.LightGray;
 					}
 					foreach (Control a in Library.findControlsByTag(this, "LABEL")) {
 						a.BackColor = ctlBkgrd;
 					}
 					foreach (Control a in Library.findControlsByTag(this, "BTN")) {
-						a.BackColor = labelBkgrd;
+						a.BackColor = buttonBkgrd;
 					}
 				}
 			} catch (System.Exception ex) {
@@ -692,9 +691,8 @@ namespace lib.ui.appform {
 			startSystemUpgrade(connection, securityService.getVersionInfo(installSite));
 		}
 		private void startSystemUpgrade(ClientConnectionInfo a_info, AppVersion a_version) {
-			AppVersion version = a_version;
 			IDictionary dict = createUpgradeMappingDict(a_info.serverName);
-			IDictionary info = version.info as IDictionary;
+			IDictionary info = a_version.info as IDictionary;
 			string clr = info["clr_version"] as string;
 			string thisClr = System.Environment.Version.Major + "." + System.Environment.Version.Minor;
 			if (thisClr != clr) { // check CLR version

@@ -352,8 +352,7 @@ namespace lib.ui.appform {
 				if (form.ShowDialog(ClientLib.findForm(a_control)) == DialogResult.OK) {
 					// Read after the dialog closes, before it is disposed; with OK, exit has
 					// already ensured a row is selected.
-					DataRow row = view_lookup.getSelectedRow();
-					return row;
+					return view_lookup.getSelectedRow();
 				}
 				else
 					return null;

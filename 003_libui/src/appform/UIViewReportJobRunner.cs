@@ -311,7 +311,7 @@ namespace lib.ui.appform {
 			System.DateTime sysDate = ClientLib.getServerSysDateTime();
 			// The folder is named by the server date as yyyyMMdd, so every job in one run exports
 			// into the same dated folder.
-			string suffix = ((System.DateTime)sysDate).ToString("yyyyMMdd");
+			string suffix = sysDate.ToString("yyyyMMdd");
 			string dir = txtDir.Text;
 			string targetDir = String.Concat(dir, "/", suffix);
 			addLog(String.Concat("report export directory = ", targetDir));
@@ -379,7 +379,7 @@ namespace lib.ui.appform {
 						foreach (System.Data.DataRow schemaDr in reportParams) {
 							if (schemaDr["data_type"].ToString() == "D") {
 								if (schemaDr["default"].ToString() == "SYSDATE" || schemaDr["chk_value"].ToString() == "OPTIONAL") {	// param default
-									reportTab.Rows[0][schemaDr["col_name"].ToString()] = ((System.DateTime)sysDate).Date;
+									reportTab.Rows[0][schemaDr["col_name"].ToString()] = sysDate.Date;
 								}
 							}
 						}

@@ -153,7 +153,7 @@ namespace lib.ui.appform
 			while (e.MoveNext()) 
 			{
 				Tool tool = e.Current;
-				switch ((int)tool.Id)
+				switch (tool.Id)
 				{
 					case 0 : {
 						tool.Caption = ClientInfo.msg("UIViewReportPreview.TOC");

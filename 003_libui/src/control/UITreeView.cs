@@ -87,9 +87,8 @@ namespace lib.ui.control
             foreach (TreeNode node in a_nodes)
             {
                 list.Add(node);
-                var list1 = getAllChildTreeNodes(node.Nodes);
-                foreach (TreeNode node1 in list1)
-                    list.Add(node1);
+                foreach (TreeNode descendant in getAllChildTreeNodes(node.Nodes))
+                    list.Add(descendant);
             }
             return list;
         }
@@ -111,10 +110,10 @@ namespace lib.ui.control
             if (a_node.Nodes.Count > 0)
             {
                 var atleastOneChildChecked = false;
-                foreach (TreeNode node1 in a_node.Nodes)
+                foreach (TreeNode child in a_node.Nodes)
                 {
-                    setChildTreeNodeVisibility(node1);
-                    if (node1.Checked)
+                    setChildTreeNodeVisibility(child);
+                    if (child.Checked)
                         atleastOneChildChecked = true;
                 }
                 try

@@ -274,7 +274,7 @@ namespace lib.ui.form
 			a_form.KeyPress += new System.Windows.Forms.KeyPressEventHandler(a_view.processFormKeyPress);
 			// E.g. a 400x300 view with a 30-pixel toolbar gives toolbarHeight 36 and a form of
 			// 408x363.
-			a_form.Size = new Size(a_view.Width + 8, a_view.Height + 27 + toolbarHeight);
+			a_form.Size = new Size(a_view.Width + OffsetFormBorderWidth, a_view.Height + OffsetFormBorderHeight + toolbarHeight);
 			a_form.StartPosition = FormStartPosition.CenterScreen;
 			a_view.Location = new Point(0, toolbarHeight);
 			// Anchored on all four sides, the view resizes with the form.
