@@ -401,21 +401,21 @@ namespace lib.ui.appform {
 			view_lookup.gridLookup.gridAttribute.rowSelectionMode = UIGridRowSelectionMode.MultipleSelection;
 			view_lookup.gridLookup.gridAttribute.enterKeyBehavior = UIGridEnterKeyBehavior.None;
 			// get browse result
-			UIForm form = UIForm.createDialog(view_lookup);
-			if (form.ShowDialog(ClientLib.findForm(a_control)) == DialogResult.OK) {
-				// On OK, exit ensures getSelectedRows is not null, so the loop gets at least one
-				// row.
-				foreach (DataRow select_row in view_lookup.getSelectedRows()) {
-					DataRow new_dest_row = a_dest_table.NewRow();
-					foreach (string col in cols) {
-						string col_name = col.Trim();
-						new_dest_row[col_name] = select_row[col_name];
+			using (UIForm form = UIForm.createDialog(view_lookup)) {
+				if (form.ShowDialog(ClientLib.findForm(a_control)) == DialogResult.OK) {
+					// On OK, exit ensures getSelectedRows is not null, so the loop gets at least one
+					// row.
+					foreach (DataRow select_row in view_lookup.getSelectedRows()) {
+						DataRow new_dest_row = a_dest_table.NewRow();
+						foreach (string col in cols) {
+							string col_name = col.Trim();
+							new_dest_row[col_name] = select_row[col_name];
+						}
+						// Added rows are not accepted; they stay Added in the destination table.
+						a_dest_table.Rows.Add(new_dest_row);
 					}
-					// Added rows are not accepted; they stay Added in the destination table.
-					a_dest_table.Rows.Add(new_dest_row);
 				}
 			}
-			form.Dispose();
 		}
 		public static void selectDataRow(object a_control, string a_key, ParameterRow a_param, DataTable a_dest_table, string a_key_col, string a_data_cols) {
 			selectDataRow(a_control, a_key, a_param, null/*a_sql_param*/, a_dest_table, a_key_col, a_data_cols);
